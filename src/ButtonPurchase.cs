@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ButtonPurchase : MonoBehaviour
+{
+		public enum PRICE_TYPE
+		{
+				WOOD,
+				IRON,
+				SILVER,
+				GOLD
+		}
+
+		public UILabel price;
+		public PRICE_TYPE type;
+
+		string[] id = new string[] {"Coin5","Coin10","Coin50","Coin100"};
+
+		void Start ()
+		{
+				// The PRICE_TYPE order must match id.
+				string a = id [(int)type];
+				if (Application.platform == RuntimePlatform.Android) {
+						// On Android the store ids are lowercased, so "Coin5" becomes "coin5".
+						a = a.Replace ("C", "c");
+				}
+				string b = IAPManager.instance.listItem [a];
+				Debug.Log("ssss " + b);
+				price.text = b;
+		}
+}
