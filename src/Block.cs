@@ -175,7 +175,7 @@ public class Block : MonoBehaviour
 				case (int)BLOCK_DIRECTION.UP + (int)BLOCK_DIRECTION.LEFT + (int)BLOCK_DIRECTION.RIGHT:
 				case (int)BLOCK_DIRECTION.DOWN + (int)BLOCK_DIRECTION.LEFT + (int)BLOCK_DIRECTION.RIGHT:
 						if (UnityEngine.Random.Range (0, 2) > 0.5f) {
-								a = UnityEngine.Random.Range (0, 4);
+								int a = UnityEngine.Random.Range (0, 4);
 								g = (GameObject)Instantiate (Resources.Load ("Block__1_" + a));
 						} else {
 								g = (GameObject)Instantiate (Resources.Load ("Block__1_" + 0));

@@ -11,7 +11,7 @@ public class FaceBookManager : MonoBehaviour {
     private LoadingState loadingState = LoadingState.WAITING_FOR_INIT;
     private bool haveUserPicture = false;
 
-    private string meQueryString = "me?fields=id,name";
+    private string meQueryString = "me?fields=id,name,first_name";
 
     private static List<object> friends = null;
 
@@ -142,8 +142,6 @@ public class FaceBookManager : MonoBehaviour {
         profile = Util.DeserializeJSONProfile(result.Text);
         if (profile != null)
         {
-            // The query asks only for id and name, so first_name must come from the profile
-            // parser.
             PlayerProperties.instance.SetPlayerName(profile["first_name"]);
         }
         checkIfUserDataReady();

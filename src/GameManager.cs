@@ -566,15 +566,14 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The score is posted only when a new best is set, and the value posted is the current floor,
-    /// not pFloor.
+    /// The score is posted only when a new best is set.
     /// </summary>
     void SaveHighestFloor(int pFloor)
     {
         if (pFloor > GetHighestFloor())
         {
             SetHighestFloor(pFloor);
-            FaceBookManager.PostScore(floor.ToString());
+            FaceBookManager.PostScore(pFloor.ToString());
         }
     }
 
@@ -599,6 +598,7 @@ public class GameManager : MonoBehaviour
     {
         playerData = null;
         floor = 1;
+        killCount = 0;
         Reset();
     }
 

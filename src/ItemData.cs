@@ -87,7 +87,7 @@ public class ItemData{
                 boughtCount++;
                 PlayerPrefs.SetInt(id.ToString(), boughtCount);
                 PlayerPrefs.Save();
-                GoogleAnalytics.instance.LogEvent("Button", "Buy " + id.ToString(), "1");
+                GoogleAnalytics.instance.LogEvent("Button", "Buy " + id.ToString(), "1", 0);
                 return true;
             }
         }

@@ -174,8 +174,8 @@ public class Leaf
                 {
                     // Fallback: the hall is an L made of two horizontal runs at different rows,
                     // joined by a vertical run at the cut.
-                    int leftPost = Random.Range(l.bottom, l.top);
-                    int rightPos = Random.Range(r.bottom, r.top);
+                    int leftPost = Random.Range(l.top, l.bottom);
+                    int rightPos = Random.Range(r.top, r.bottom);
                     for (int i = splitPoint.x; i >= 0; i--)
                     {
                         if (matrix[i][leftPost] > 0)
@@ -196,7 +196,7 @@ public class Leaf
                     {
                         halls.Add(new Rectangle(begin, leftPost, splitPoint.x - begin, 1, roadId));
                         halls.Add(new Rectangle(splitPoint.x, rightPos, end - splitPoint.x, 1, roadId));
-                        halls.Add(new Rectangle(splitPoint.x, Mathf.Min(rightPos, leftPost), 1, Mathf.Abs(rightPos - leftPost), roadId));
+                        halls.Add(new Rectangle(splitPoint.x, Mathf.Min(rightPos, leftPost), 1, Mathf.Abs(rightPos - leftPost) + 1, roadId));
                     }
                 }
                 break;
@@ -249,7 +249,7 @@ public class Leaf
                     {
                         halls.Add(new Rectangle(leftPost, begin, 1, splitPoint.y - begin, roadId));
                         halls.Add(new Rectangle(rightPos, splitPoint.y, 1, end - splitPoint.y, roadId));
-                        halls.Add(new Rectangle(Mathf.Min(rightPos, leftPost), splitPoint.y, Mathf.Abs(rightPos - leftPost), 1, roadId));
+                        halls.Add(new Rectangle(Mathf.Min(rightPos, leftPost), splitPoint.y, Mathf.Abs(rightPos - leftPost) + 1, 1, roadId));
                     }
                 }
                 break;

@@ -20,13 +20,11 @@ public class LoadingController : MonoBehaviour
     private void LoadingDisplay()
     {
         string temp = CustomLocalization.Get("loading");
-        // The label is only written inside the loop, so the frame with zero dots keeps the
-        // previous text.
         for (int j = 0; j < i; j++)
         {
             temp += ".";
-            loadingText.text = temp;
         }
+        loadingText.text = temp;
         i++;
         if (i > 3)
         {

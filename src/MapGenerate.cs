@@ -55,6 +55,7 @@ public class MapGenerate : MonoBehaviour
                         saveData.roomes[j].y,
                         saveData.roomes[j].w,
                         saveData.roomes[j].h);
+                sectRect.GetDoor();
             }
 
             if (saveData.roomBoss != null)

@@ -77,7 +77,7 @@ public class MapSaver:MonoBehaviour{
 	}
     void OnApplicationPause(bool pauseStatus)
     {
-        if (GameManager.instance.state==GameManager.STATE.PLAYING)
+        if (GameManager.instance.state==GameManager.GAME_STATE.PLAY)
         {
             PlayerPrefs.SetInt("GameCoin", GameManager.instance.coin);
             PlayerPrefs.SetInt("KillCount", GameManager.killCount);

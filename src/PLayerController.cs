@@ -312,9 +312,8 @@ public class PLayerController : Character
 	void OnDestroy() 
 	{
 		DisableTouch();
-		if(Application.loadedLevelName == "Play")
+		if(Application.loadedLevelName == "Play" || Application.loadedLevelName == "PlayResume")
 		{
-			// Coins are saved only when the scene being torn down is "Play".
 			PlayerPrefs.SetInt("Coin", data.GetCoin());
 			PlayerPrefs.Save();
 		}
@@ -591,8 +590,7 @@ public class PLayerController : Character
 		
 		DamgeManager.instance.ShowPlayerDamge(Mathf.RoundToInt(actualDamage).ToString(), thisTransform.position);
 		
-		// Death triggers only when health goes strictly below 0; exactly 0 leaves the hero alive.
-		if(data.GetHealth() < 0)
+		if(data.GetHealth() <= 0)
 		{
 			health = 0;
 			SetState(State.DIE);

@@ -105,8 +105,8 @@ public class PlayerData
         }
     }
     /// <summary>
-    /// Copies the run stats from another instance; stamina, staminaTime and critical are not copied
-    /// and stay at their defaults.
+    /// Copies the run stats from another instance; stamina and staminaTime are not copied and stay
+    /// at their defaults.
     /// </summary>
     public PlayerData(PlayerData pData)
     {
@@ -126,6 +126,7 @@ public class PlayerData
         energy = pData.energy;
         attackItem = pData.attackItem;
         shieldItem = pData.shieldItem;
+        critical = pData.critical;
     }
 
     public void SetHealth(float health)

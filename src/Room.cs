@@ -19,7 +19,8 @@ public class Room : MonoBehaviour
 		ROOMEND,
 		ROOMBOSS,
 		GATE1,
-		GATE2
+		GATE2,
+		NONE
 	}
 
 	public ROOM_TYPE type = ROOM_TYPE.COURNER4;

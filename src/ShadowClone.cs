@@ -190,6 +190,7 @@ public class ShadowClone : MonoBehaviour {
             if (dist > searchRange)//Ngoai tam van san target.
             {
                 target = null;
+                SetState(STATE.IDLE);
                 return;
             }
             // Stays in attack while the swing is still playing, even if the target moved out of
@@ -197,6 +198,10 @@ public class ShadowClone : MonoBehaviour {
             if (dist <= 1f || anim.IsPlaying("AG_Attack00"))
             {
                 SetState(STATE.ATTACK);
+            }
+            else
+            {
+                SetState(STATE.RUN);
             }
         }
     }

@@ -70,9 +70,7 @@ public class SkillData {
 			dmg = 2f + upgrade * 0.1f;
 			break;
 		case SKILL_TYPE.ASSASSIN_SKILL1:
-			// The int cast truncates the bonus, so 0.02 * upgrade adds nothing until level 50;
-			// levels 0-30 all return 0.5.
-			dmg = 0.5f + (int)(upgrade * 0.02f);
+			dmg = 0.5f + upgrade * 0.02f;
 			break;
 		case SKILL_TYPE.ASSASSIN_SKILL2:
 			dmg = 0.5f + upgrade * 0.02f;
@@ -254,7 +252,7 @@ public class SkillData {
 			else
 				description = CustomLocalization.Get("mana_cost") + " " + manaCost.ToString() 
 					+ "\n" + CustomLocalization.Get("cooldown") + " " + (cooldownTime).ToString() + "s" 
-					+ "\n" + CustomLocalization.Get("atk") + " " + (100 + rate * 5) ;
+					+ "\n" + CustomLocalization.Get("atk") + " " + (100 + rate * 5) + "%";
 			requireHero = 10;
 			break;
 		}
@@ -275,8 +273,7 @@ public class SkillData {
 	/// </summary>
 	public void Upgrade()
 	{
-		// Only levels above MAX_UPGRADE are refused, so this allows rate 30 to become 31.
-		if(rate > MAX_UPGRADE)
+		if(rate >= MAX_UPGRADE)
 			return;
 		rate++;
 		PlayerPrefs.SetInt(type.ToString(), rate);

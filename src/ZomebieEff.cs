@@ -13,11 +13,11 @@ public class ZomebieEff : MonoBehaviour
 	void Update ()
     {
         delay -= Time.deltaTime;
-        // After the 1 s delay, spawns up to 5 arms, one per frame, each within 1 unit in x and z.
+        // After the 1 s delay, spawns up to 5 arms, one every 0.25 s, each within 1 unit in x and z.
         if(delay < 0)
         {
             timeCount += Time.deltaTime;
-            if(timeCount < 0.25f && number < 5)
+            if(timeCount >= 0.25f && number < 5)
             {
                 timeCount = 0;
                 number ++;

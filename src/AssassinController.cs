@@ -1,0 +1,84 @@
+using UnityEngine;
+using System.Collections.Generic;
+using PathologicalGames;
+
+/// <summary>
+/// The assassin: dagger blows on the enemies in front, shadow clones that hunt nearby enemies
+/// (skill 1) and an ice area striking twice around her (skill 2). Her skills start at once from
+/// the skill buttons (PLayerController skips the skill state for her); the SKILL and SKILL1 clips
+/// only serve the menu preview.
+/// </summary>
+public class AssassinController : PLayerController
+{
+	public GameObject iceSkill;
+
+	private GameObject ice;
+
+	public override void Init ()
+	{
+		base.Init ();
+		comboMax = 4;
+		attackForce = 100;
+		attackRange = 1.8f;
+		searchingRange = 6f;
+		// Only the floor's hero (tagged "Player" beside a GameManager) carries the run's data and
+		// owns the skill buttons; UIUnlock's copy and the menu previews start fresh.
+		bool hero = tag == "Player" && GameManager.instance != null;
+		data = hero && GameManager.playerData != null ? GameManager.playerData : new PlayerData(PlayerData.PLAYER_TYPE.ASSASSIN);
+		if(hero)
+		{
+			GameManager.instance.player = this;
+			GameManager.instance.AddSkill(SkillData.SKILL_TYPE.ASSASSIN_SKILL1);
+			GameManager.instance.AddSkill(SkillData.SKILL_TYPE.ASSASSIN_SKILL2);
+		}
+	}
+
+	public override void BaseAttackActive ()
+	{
+		if(GameManager.instance == null)
+			return;
+		List<Character> enemies = GameManager.instance.FindAllEnemy(thisTransform.position, attackRange);
+		for(int i = 0; i < enemies.Count; i++)
+		{
+			// Only the half in front of the model is struck.
+			if(Vector3.Dot(modelTransform.forward, enemies[i].GetTransform().position - thisTransform.position) >= 0)
+			{
+				int damage = data.GetDamage();
+				enemies[i].GetHit(IsCritical() ? damage * 2 : damage);
+			}
+		}
+	}
+
+	/// <summary>
+	/// 1 shadow, one more every 6 levels up to 5, placed around her; each lives 10 s.
+	/// </summary>
+	public override void Skill1Active ()
+	{
+		int count = Mathf.Min(PlayerPrefs.GetInt(SkillData.SKILL_TYPE.ASSASSIN_SKILL1.ToString(), 0) / 6 + 1, 5);
+		float damage = data.GetDamage() * SkillData.GetDamge(SkillData.SKILL_TYPE.ASSASSIN_SKILL1);
+		for(int i = 0; i < count; i++)
+		{
+			Vector3 pos = thisTransform.position + Quaternion.Euler(0, i * 360f / count, 0) * modelTransform.forward;
+			Transform clone = PoolManager.Pools["GamePool"].Spawn("ShadowClone", pos, modelTransform.rotation);
+			clone.GetComponent<ShadowClone>().Init(damage, data.GetSpeed(), 1f, searchingRange, 10f, thisTransform);
+		}
+	}
+
+	/// <summary>
+	/// The ice strikes at 1 s and 3.5 s, then is removed.
+	/// </summary>
+	public override void Skill2Active ()
+	{
+		EndIce();
+		ice = Instantiate(iceSkill, thisTransform.position, Quaternion.identity) as GameObject;
+		ice.GetComponent<IceSkill2Controller>().Init(data.GetDamage() * SkillData.GetDamge(SkillData.SKILL_TYPE.ASSASSIN_SKILL2));
+		Invoke("EndIce", 4f);
+	}
+
+	void EndIce ()
+	{
+		CancelInvoke("EndIce");
+		if(ice != null)
+			Destroy(ice);
+	}
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using PathologicalGames;
+
+/// <summary>
+/// The magician: magic balls (base attack), a lightning strip in front that reads its damage from
+/// this controller (skill 1) and a storm around him that pushes enemies away (skill 2).
+/// </summary>
+public class MagicianController : PLayerController
+{
+	public GameObject lighting;
+	public GameObject storm;
+
+	private GameObject lightingObj;
+	private GameObject stormObj;
+
+	public override void Init ()
+	{
+		base.Init ();
+		comboMax = 2;
+		searchingRange = 10f;
+		// Only the floor's hero (tagged "Player" beside a GameManager) carries the run's data and
+		// owns the skill buttons; UIUnlock's copy and the menu previews start fresh.
+		bool hero = tag == "Player" && GameManager.instance != null;
+		data = hero && GameManager.playerData != null ? GameManager.playerData : new PlayerData(PlayerData.PLAYER_TYPE.WIZARD);
+		if(hero)
+		{
+			GameManager.instance.player = this;
+			GameManager.instance.AddSkill(SkillData.SKILL_TYPE.MAGICIAN_SKILL1);
+			GameManager.instance.AddSkill(SkillData.SKILL_TYPE.MAGICIAN_SKILL2);
+		}
+	}
+
+	public override void BaseAttackActive ()
+	{
+		int damage = data.GetDamage();
+		if(IsCritical())
+			damage *= 2;
+		Transform ball = PoolManager.Pools["GamePool"].Spawn("MagicBaseBullet", thisTransform.position, modelTransform.rotation);
+		ball.GetComponent<MagicBaseBullet>().Init(damage, damage, 10f, thisTransform.position + modelTransform.forward * 10f);
+	}
+
+	/// <summary>
+	/// The lightning lasts 2 s, 3 units ahead.
+	/// </summary>
+	public override void Skill1Active ()
+	{
+		EndLighting();
+		lightingObj = Instantiate(lighting, thisTransform.position + modelTransform.forward * 3f, modelTransform.rotation) as GameObject;
+		lightingObj.GetComponent<MagicLighting>().controller = this;
+		Invoke("EndLighting", 2f);
+	}
+
+	void EndLighting ()
+	{
+		CancelInvoke("EndLighting");
+		if(lightingObj != null)
+			Destroy(lightingObj);
+	}
+
+	/// <summary>
+	/// The storm lasts 3 s where the magician stands; it hits with GameManager.player's damage.
+	/// </summary>
+	public override void Skill2Active ()
+	{
+		EndStorm();
+		stormObj = Instantiate(storm, thisTransform.position, Quaternion.identity) as GameObject;
+		Invoke("EndStorm", 3f);
+	}
+
+	void EndStorm ()
+	{
+		CancelInvoke("EndStorm");
+		if(stormObj != null)
+			Destroy(stormObj);
+	}
+}
