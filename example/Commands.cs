@@ -72,7 +72,7 @@ public static class Commands
         for (Transform t = go.transform; t != null; t = t.parent)
             foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
                 for (Type k = b.GetType(); k != typeof(MonoBehaviour); k = k.BaseType)
-                    if (k.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null)
+                    if (Array.Exists(k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == method))
                         return t.gameObject;
         return go;
     }

@@ -14,6 +14,9 @@ public static class Setup
     static readonly Dictionary<string, GameObject> P = new Dictionary<string, GameObject>();
     static readonly List<GameObject> gamePool = new List<GameObject>();
     static readonly List<GameObject> effectPool = new List<GameObject>();
+    /// <summary>The floor tile's models Block loads by path.</summary>
+    static readonly string[] Models = { "Block__4", "Block__3", "Block__1_0", "Block__1_1", "Block__1_2", "Block__1_3",
+        "Block_0", "Block_1", "Block_2", "Block_3", "Block_4", "Block_5", "Block_6", "Block_7" };
 
     public static void Register()
     {
@@ -25,7 +28,7 @@ public static class Setup
         Host.RegisterResource("Player/Elf", P["Elf"]);
         Host.RegisterResource("Player/Magician", P["Magician"]);
         Host.RegisterResource("Player/Assassin", P["Assassin"]);
-        foreach (string n in new[] { "Block__4", "Block__3", "Block__1_0", "Block__1_1", "Block__1_2", "Block__1_3", "Block_0", "Block_1", "Block_2", "Block_3", "Block_4", "Block_5", "Block_6", "Block_7" })
+        foreach (string n in Models)
             Host.RegisterResource(n, P[n]);
         Host.RegisterScene("Splash", SplashScene);
         Host.RegisterScene("Menu1", MenuScene);
@@ -132,7 +135,6 @@ public static class Setup
         c.name = p[0];
         c.loop = p[1].EndsWith("~");
         c.length = Num(p[1].TrimEnd('~'));
-        c.events = new List<AnimationEvent>();
         for (int i = 2; i < p.Length; i++)
         {
             string[] e = p[i].Split('@');
@@ -188,21 +190,18 @@ public static class Setup
         GameObject s = Go("block", b);
         block.spr = s.AddComponent<SpriteRenderer>();
         Box(s, 5, 5);
-        foreach (string n in new[] { "Block__4", "Block__3", "Block__1_0", "Block__1_1", "Block__1_2", "Block__1_3", "Block_0", "Block_2", "Block_4", "Block_7" })
+        foreach (string n in Models)
             Prefab(n);
         foreach (string n in new[] { "Block_1", "Block_3", "Block_6" })
         {
-            GameObject torch = At(Go("Torch", Prefab(n)), 2, 1, 2);
+            GameObject torch = At(Go("Torch", P[n]), 2, 1, 2);
             Fx(torch);
             torch.AddComponent<AddEffect>();
         }
-        foreach (string n in new[] { "Block_5" })
-        {
-            GameObject fire = Go("FireTrap", Prefab(n), true, "fire");
-            Box(fire, 1.5f, 1.5f);
-            Fx(fire);
-            fire.AddComponent<AddEffect>();
-        }
+        GameObject fire = At(Go("FireTrap", P["Block_5"], true, "fire"), 1.5f, 0, 1.5f);
+        Box(fire, 1.5f, 1.5f);
+        Fx(fire);
+        fire.AddComponent<AddEffect>();
     }
 
     /// <summary>
@@ -252,6 +251,9 @@ public static class Setup
         Door d = door.AddComponent<Door>();
         d.leftDoor = At(Go("LeftDoor", door), -1, 0, 0);
         d.rightDoor = At(Go("RightDoor", door), 1, 0, 0);
+        // The leaves stand open (Door.Open's pose) until the cutscene closes them.
+        d.leftDoor.transform.localEulerAngles = Vector3.up * -110;
+        d.rightDoor.transform.localEulerAngles = Vector3.up * 110;
         d.effect = Go("DoorEffect", door, false);
         Fx(d.effect);
         GameObject cam = At(Go("Camera", boss, false), 0, 3, -4);
@@ -293,6 +295,7 @@ public static class Setup
         c.dashEffect = Go("DashEffect", h, false);
         c.levelUpEffect = P["LevelUpEffect"];
         c.render = new Renderer[] { Go("Body", model).AddComponent<MeshRenderer>() };
+        h.AddComponent<PlayerEvent>().controller = c;
         return c;
     }
 
@@ -422,8 +425,9 @@ public static class Setup
         Box(gate, 5, 5, false);
         gate.AddComponent<BlockGate>();
 
-        // The King's chest, hit like an enemy ("Item"), and the items it drops: each waits for its
-        // drop clip to end before it can be picked up.
+        // The King's chest, hit like an enemy ("Item"), and the items it drops. An item's drop clip (its
+        // Animator's default state) ends in EnableCollision; the stand-in Animator plays no default
+        // state, so the collider starts enabled.
         GameObject box = Prefab("king_box", gamePool, "Item");
         Box(box, 1, 1, false);
         box.AddComponent<TresureController>().anim = Anim(box, "idle - - - - die", "idle 1~", "die 0.5");
@@ -449,6 +453,7 @@ public static class Setup
         tr.axis = Vector3.up;
         ChangeRenderOrder ro = land.AddComponent<ChangeRenderOrder>();
         ro.render = land.GetComponent<Renderer>();
+        ro.order = 1;
         Fx(Go("Dust", land));
 
         GameObject arm = Prefab("zombieArmBase", effectPool);
@@ -575,7 +580,8 @@ public static class Setup
         mc.uiQuit = Go("UIQuit", ui, false);
         GameObject shop = mc.goldShop = Go("UIInApp", ui, false);
         shop.AddComponent<UIInApp>().log = Label("Log", shop);
-        shop.AddComponent<BillController>().popupPrefab = P["PurchasePopup"];
+        // Its own object, so a pack button's click reaches UIInApp alone (one purchase), as NGUI's delegate does.
+        Go("Bill", shop).AddComponent<BillController>().popupPrefab = P["PurchasePopup"];
         string[] packs = { "Wood", "Iron", "Silver", "Golden" };
         for (int i = 0; i < 4; i++)
         {

@@ -18,7 +18,7 @@ public class KnightController : PLayerController
 		// Only the floor's hero (tagged "Player" beside a GameManager) carries the run's data and
 		// owns the skill buttons; UIUnlock's copy and the menu previews start fresh.
 		bool hero = tag == "Player" && GameManager.instance != null;
-		data = hero && GameManager.playerData != null ? GameManager.playerData : new PlayerData(PlayerData.PLAYER_TYPE.KNIGHT);
+		data = hero && GameManager.playerData != null ? new PlayerData(GameManager.playerData) : new PlayerData(PlayerData.PLAYER_TYPE.KNIGHT);
 		if(hero)
 		{
 			GameManager.instance.player = this;

@@ -69,7 +69,7 @@ namespace UnityEngine
             stat.Clear();
             foreach (Collider c in colliders)
             {
-                if (c.destroyed || !c.enabled || !c.go.activeInHierarchy) continue;
+                if (c.destroyed || !c.enabled || !c.go.activeInHierarchy || Starting(c.go)) continue;
                 c.seen = frame;
                 Vector3 p = c.transform.position, s = c.transform.lossyScale;
                 Vector3 size = Vector3.Scale(c.Size, s), at = p + Vector3.Scale(c.Center, s);
@@ -96,6 +96,14 @@ namespace UnityEngine
             pairs = now;
             foreach ((Collider a, Collider b) in ended) Touch(a, b, "OnTriggerExit");
             foreach ((Collider a, Collider b) in begun) Touch(a, b, "OnTriggerEnter");
+        }
+
+        /// As in Unity, an object made this frame joins the physics step only after its behaviours' Start.
+        static bool Starting(GameObject go)
+        {
+            foreach (Component k in go.comps)
+                if (k is MonoBehaviour b && b.on && !b.started) return true;
+            return false;
         }
 
         static bool Overlap(Collider a, Collider b) { return a.x0 < b.x1 && b.x0 < a.x1 && a.z0 < b.z1 && b.z0 < a.z1; }
