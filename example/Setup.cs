@@ -426,8 +426,7 @@ public static class Setup
         gate.AddComponent<BlockGate>();
 
         // The King's chest, hit like an enemy ("Item"), and the items it drops. An item's drop clip (its
-        // Animator's default state) ends in EnableCollision; the stand-in Animator plays no default
-        // state, so the collider starts enabled.
+        // Animator's default state) ends in EnableCollision.
         GameObject box = Prefab("king_box", gamePool, "Item");
         Box(box, 1, 1, false);
         box.AddComponent<TresureController>().anim = Anim(box, "idle - - - - die", "idle 1~", "die 0.5");
@@ -436,7 +435,7 @@ public static class Setup
             if (v == TresureController.TRESTURE_VALUE.RAMDOM)
                 continue;
             GameObject item = Prefab("Item_" + v, gamePool);
-            Box(item, 1, 1);
+            Box(item, 1, 1).enabled = false;
             Anim(item, "drop", "drop 0.5 EnableCollision@0.5");
             item.AddComponent<GameItem>().type = v;
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using PathologicalGames;
 
 /// <summary>
@@ -21,32 +20,12 @@ public class AssassinController : PLayerController
 		attackForce = 100;
 		attackRange = 1.8f;
 		searchingRange = 6f;
-		// Only the floor's hero (tagged "Player" beside a GameManager) carries the run's data and
-		// owns the skill buttons; UIUnlock's copy and the menu previews start fresh.
-		bool hero = tag == "Player" && GameManager.instance != null;
-		data = hero && GameManager.playerData != null ? new PlayerData(GameManager.playerData) : new PlayerData(PlayerData.PLAYER_TYPE.ASSASSIN);
-		if(hero)
-		{
-			GameManager.instance.player = this;
-			GameManager.instance.AddSkill(SkillData.SKILL_TYPE.ASSASSIN_SKILL1);
-			GameManager.instance.AddSkill(SkillData.SKILL_TYPE.ASSASSIN_SKILL2);
-		}
+		InitData(PlayerData.PLAYER_TYPE.ASSASSIN, SkillData.SKILL_TYPE.ASSASSIN_SKILL1, SkillData.SKILL_TYPE.ASSASSIN_SKILL2);
 	}
 
 	public override void BaseAttackActive ()
 	{
-		if(GameManager.instance == null)
-			return;
-		List<Character> enemies = GameManager.instance.FindAllEnemy(thisTransform.position, attackRange);
-		for(int i = 0; i < enemies.Count; i++)
-		{
-			// Only the half in front of the model is struck.
-			if(Vector3.Dot(modelTransform.forward, enemies[i].GetTransform().position - thisTransform.position) >= 0)
-			{
-				int damage = data.GetDamage();
-				enemies[i].GetHit(IsCritical() ? damage * 2 : damage);
-			}
-		}
+		HitInFront();
 	}
 
 	/// <summary>

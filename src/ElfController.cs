@@ -16,16 +16,7 @@ public class ElfController : PLayerController
 		base.Init ();
 		comboMax = 2;
 		searchingRange = 10f;
-		// Only the floor's hero (tagged "Player" beside a GameManager) carries the run's data and
-		// owns the skill buttons; UIUnlock's copy and the menu previews start fresh.
-		bool hero = tag == "Player" && GameManager.instance != null;
-		data = hero && GameManager.playerData != null ? new PlayerData(GameManager.playerData) : new PlayerData(PlayerData.PLAYER_TYPE.ARCHER);
-		if(hero)
-		{
-			GameManager.instance.player = this;
-			GameManager.instance.AddSkill(SkillData.SKILL_TYPE.ARCHER_SKILL1);
-			GameManager.instance.AddSkill(SkillData.SKILL_TYPE.ARCHER_SKILL2);
-		}
+		InitData(PlayerData.PLAYER_TYPE.ARCHER, SkillData.SKILL_TYPE.ARCHER_SKILL1, SkillData.SKILL_TYPE.ARCHER_SKILL2);
 	}
 
 	/// <summary>

@@ -693,4 +693,37 @@ public class PLayerController : Character
 	{
 		return 0.0f;
 	}
+
+	/// <summary>
+	/// Only the floor's hero (tagged "Player" beside a GameManager) carries the run's data and owns
+	/// the skill buttons; UIUnlock's copy and the menu previews start fresh.
+	/// </summary>
+	protected void InitData(PlayerData.PLAYER_TYPE type, SkillData.SKILL_TYPE skill1, SkillData.SKILL_TYPE skill2)
+	{
+		bool hero = tag == "Player" && GameManager.instance != null;
+		data = hero && GameManager.playerData != null ? new PlayerData(GameManager.playerData) : new PlayerData(type);
+		if(hero)
+		{
+			GameManager.instance.player = this;
+			GameManager.instance.AddSkill(skill1);
+			GameManager.instance.AddSkill(skill2);
+		}
+	}
+
+	/// <summary>
+	/// A melee blow on the enemies within attackRange in the half in front of the model.
+	/// </summary>
+	protected void HitInFront()
+	{
+		if(GameManager.instance == null)
+			return;
+		foreach(Character enemy in GameManager.instance.FindAllEnemy(thisTransform.position, attackRange))
+		{
+			if(Vector3.Dot(modelTransform.forward, enemy.GetTransform().position - thisTransform.position) >= 0)
+			{
+				int damage = data.GetDamage();
+				enemy.GetHit(IsCritical() ? damage * 2 : damage);
+			}
+		}
+	}
 }

@@ -94,10 +94,10 @@ namespace UnityEngine
                 Play(clip);
         }
 
+        /// With nothing playing yet, or when a clip ends, the clip of the current State plays (Unity's default state).
         internal void Advance()
         {
-            if (player == null || player.clip == null) return;
-            if (player.Advance(Time.deltaTime * speed, go)) return;
+            if (player != null && player.clip != null && player.Advance(Time.deltaTime * speed, go)) return;
             string clip;
             if (stateClips.TryGetValue(GetInteger("State"), out clip)) Play(clip);
         }

@@ -62,7 +62,16 @@ namespace UnityEngine
         {
             foreach (Rigidbody r in bodies.ToArray())
                 if (!r.destroyed && !r.isKinematic && r.velocity != Vector3.zero && r.go.activeInHierarchy)
+                {
                     r.transform.position += r.velocity * Time.deltaTime;
+                    // The floor the tiles' colliders make (y 0) stops a body pushed down into it.
+                    Vector3 p = r.transform.position;
+                    if (p.y < 0f && r.velocity.y < 0f)
+                    {
+                        r.transform.position = new Vector3(p.x, 0f, p.z);
+                        r.velocity = new Vector3(r.velocity.x, 0f, r.velocity.z);
+                    }
+                }
 
             int frame = Time.frameCount;
             dyn.Clear();

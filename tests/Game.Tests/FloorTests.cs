@@ -59,4 +59,235 @@ public class FloorTests : TestGame
         }
         Assert.Equal(all.Count, seen.Count);
     }
+
+    /// <summary>
+    /// A little floor: rooms F, C (top), A, H (hub), B and D, joined by halls a (A-H), b (H-B), c (C-H),
+    /// d (H-D) and e (F down onto a), weighed in the generator's order.
+    /// </summary>
+    static void Picture()
+    {
+        string[] rows =
+        {
+            "            ",
+            "  ## ##     ",
+            "  ## ##     ",
+            "   e c      ",
+            "   e c      ",
+            " ##aa##  ## ",
+            " ##  ##bb## ",
+            "      d     ",
+            "      d     ",
+            "     ##     ",
+            "     ##     ",
+        };
+        Play();
+        Map.listRoom.Clear();
+        for (int x = 0; x < 25; x++)
+        {
+            Map.matrix[x] = new int[25];
+            Map.matrixBlock[x] = new Block[25];
+            for (int y = 0; y < rows.Length; y++)
+                if (x < rows[y].Length && rows[y][x] != ' ')
+                    Map.matrix[x][y] = rows[y][x] == '#' ? 1 : rows[y][x] - 'a' + 10;
+        }
+        for (int x = 0; x < 25; x++)
+            for (int y = 0; y < 25; y++)
+                if (Map.matrix[x][y] > 0)
+                    ((GameObject)Object.Instantiate(Map.block)).GetComponent<Block>().InitRoom(x, y);
+    }
+
+    [Theory]
+    [InlineData(2, 5, 1110, "room")]
+    [InlineData(3, 4, 11, "door")]
+    [InlineData(3, 5, 1101, "door")]
+    [InlineData(4, 5, 1100, "door")]
+    public void Block_weights_have_a_digit_per_open_side_and_hall_ends_become_doors(int x, int y, int weight, string tag)
+    {
+        Picture();
+        Assert.Equal(weight, Map.matrixBlock[x][y].blockWeight);
+        Assert.Equal(tag, Map.matrixBlock[x][y].tag);
+    }
+
+    [Theory]
+    [InlineData(1, 5, 3, 5, -90, 1, true)]
+    [InlineData(9, 5, 8, 6, 90, 2, true)]
+    [InlineData(5, 9, 6, 8, 180, 4, true)]
+    [InlineData(5, 1, 5, 3, 0, 3, false)]
+    [InlineData(8, 9, -1, 0, -45, 10, false)]
+    public void A_room_finds_its_door_and_can_be_replaced_with_nothing_beside_it(int x, int y, int doorX, int doorY, int direction, int gateIndex, bool replace)
+    {
+        Picture();
+        Rectangle r = new Rectangle(x, y, 2, 2, false);
+        r.GetDoor();
+        Assert.Equal(doorX < 0 ? new int[0] : new[] { doorX, doorY }, r.listDoor.SelectMany(p => new[] { p.x, p.y }));
+        Assert.Equal(direction, r.direction);
+        Assert.Equal(gateIndex, r.gateIndex);
+        Assert.Equal(replace, r.CanReplace());
+    }
+
+    [Fact]
+    public void A_hall_reveals_the_3_by_3_around_it_and_a_room_opens_all_its_cells()
+    {
+        Picture();
+        Block[][] b = Map.matrixBlock;
+        b[4][5].SetVisibleMap();
+        Assert.True(b[4][5].isOpen && b[3][4].isView && b[6][6].isView && b[6][7].isView);
+        Assert.False(b[6][6].isOpen || b[6][8].isView || b[1][5].isView);
+        b[5][5].SetVisibleMap();
+        Assert.True(b[6][6].isOpen && b[5][4].isOpen);
+        Assert.False(b[2][5].isView);
+    }
+
+    [Theory]
+    [InlineData(25, 25, true)]
+    [InlineData(20, 8, true)]
+    [InlineData(8, 20, true)]
+    [InlineData(11, 6, true)]
+    [InlineData(10, 10, false)]
+    [InlineData(6, 12, true)]
+    public void A_leaf_splits_across_its_long_side_keeping_five_cells_a_side(int w, int h, bool splits)
+    {
+        Leaf l = new Leaf(2, 3, w, h);
+        Assert.Equal(splits, l.split());
+        if (!splits)
+            return;
+        Leaf a = l.leftChild, b = l.rightChild;
+        Assert.True(a.width >= 5 && a.height >= 5 && b.width >= 5 && b.height >= 5);
+        if (w != h)
+            Assert.Equal(w > h, a.height == h);
+        Assert.Equal(w * h, a.width * a.height + b.width * b.height);
+        Assert.True(b.x == 2 + a.width && b.y == 3 || b.y == 3 + a.height && b.x == 2);
+    }
+
+    /// <summary>Holds the joystick at (x, y) for the given seconds, then lets go.</summary>
+    static void Walk(float x, float y, float seconds)
+    {
+        Type("stick " + x + " " + y);
+        Host.Run(seconds);
+        Type("stick up");
+    }
+
+    [Fact]
+    public void Walking_into_a_room_reveals_it_and_the_map_button_and_items_show_the_rest()
+    {
+        Play();
+        Block[][] b = Map.matrixBlock;
+        Assert.False(b[19][21].isOpen);
+        Walk(1, 0, 0.6f);
+        Assert.True(b[19][21].isOpen && b[18][15].isView);
+        Assert.False(b[18][12].isView || b[3][8].isView);
+        Camera mini = GameManager.instance.miniCamera.camera;
+        Type("click GameManager SetActiveMap");
+        Assert.True(Find("btMapDeactive") != null && Find("btMap") == null && mini.orthographicSize == 150);
+        Type("click GameManager SetActiveMap");
+        Assert.True(Find("btMap") != null && mini.orthographicSize == 20);
+        Assert.Null(Find("GateIcon"));
+        foreach (string item in new[] { "Item_MAP", "Item_GATE" })
+            PathologicalGames.PoolManager.Pools["GamePool"].Spawn(item, GameManager.instance.player.transform.position, Quaternion.identity);
+        Host.Run(0.6f);
+        Assert.True(b.All(r => r.All(k => k == null || k.isView)));
+        Assert.NotNull(Find("GateIcon"));
+    }
+
+    /// <summary>Enemies of the room walked into; all of them killed each frame until it is cleared.</summary>
+    [Theory]
+    [InlineData(1, 4)]
+    [InlineData(10, 9)]
+    [InlineData(40, 18)]
+    public void A_closed_room_bars_its_doors_and_sends_its_enemies_in_waves_of_at_most_six(int floor, int total)
+    {
+        foreach (string hero in new[] { "ARCHER", "WIZARD", "ASSASSIN" })
+            PlayerPrefs.SetInt(hero + "Unlock", 1);
+        GameManager.floor = floor;
+        PLayerController p = Play();
+        p.transform.position = Block.GetPosition(12, 18);
+        Walk(-1, 0, 0.5f);
+        List<Enemy> foes = GameManager.instance.enemiesList;
+        Assert.Equal(Mathf.Min(6, total), foes.Count);
+        Assert.Equal(total + "/" + total, Find("EnemyCount").GetComponent<UILabel>().text);
+        Assert.Single(GameObject.FindObjectsOfType<BlockGate>());
+        Walk(1, 0, 1);
+        Assert.True(p.transform.position.x < 57.5f);
+        HashSet<Enemy> seen = new HashSet<Enemy>(foes);
+        foes[0].GetHit(1e6f);
+        Host.Step();
+        Assert.Equal(total - 1 + "/" + total, Find("EnemyCount").GetComponent<UILabel>().text);
+        while (foes.Count > 0)
+        {
+            Assert.True(foes.Count <= 6);
+            foreach (Enemy e in foes.ToArray())
+                e.GetHit(1e6f);
+            Host.Step();
+            seen.UnionWith(foes);
+        }
+        Assert.Equal(total, seen.Count);
+        Assert.Null(Find("EnemyView"));
+        Assert.Empty(GameObject.FindObjectsOfType<BlockGate>());
+        Walk(1, 0, 1);
+        Assert.True(p.transform.position.x > 60);
+    }
+
+    [Fact]
+    public void The_joystick_walks_and_turns_the_hero_and_speed_up_dashes_while_energy_lasts()
+    {
+        PLayerController p = Play();
+        Type("click GameManager GuideOK");
+        Vector3 a = p.transform.position;
+        Walk(0, 1, 1);
+        Assert.InRange(p.transform.position.z - a.z, 4.4f, 4.7f);
+        Assert.True(Find("MoveGuide") == null && Find("DashGuide") != null);
+        Type("press btSpeedUp");
+        a = p.transform.position;
+        Walk(1, 0, 1);
+        Assert.InRange(p.transform.position.x - a.x, 7.5f, 8);
+        Assert.Equal(90, p.model.transform.localEulerAngles.y, 3);
+        Assert.True(Find("DashGuide") == null && Find("StaminaDash") != null);
+        Walk(-1, 0, 9);
+        a = p.transform.position;
+        Walk(-1, 0, 1);
+        Assert.InRange(a.x - p.transform.position.x, 4.5f, 6.5f);
+        Type("release btSpeedUp");
+        Host.Run(20);
+        Assert.Null(Find("StaminaDash"));
+    }
+
+    [Fact]
+    public void Attacks_chain_a_combo_and_a_kill_pays_coins_a_kill_and_exp_up_to_a_level()
+    {
+        PLayerController p = Play();
+        PlayerData d = p.GetPlayerData();
+        d.SetExp(60);
+        Enemy foe = Room.CreateEnemy(Enemy.ENEMY_TYPE.WARRIOR01, p.transform.position + Vector3.right * 1.5f);
+        foe.GetHit(75);
+        int[] combo = new int[4];
+        for (int i = 0; i < 4; i++)
+        {
+            Type("click Player OnNormalAttackClick");
+            Host.Run(i < 3 ? 0.6f : 1.5f);
+            combo[i] = p.anim.GetInteger("Combo");
+        }
+        Assert.Equal(new[] { 1, 2, 0, 0 }, combo);
+        Assert.True(foe.IsDead());
+        Assert.Equal(1, GameManager.killCount);
+        Assert.InRange(GameManager.instance.coin, 7, 12);
+        Assert.Equal(GameManager.instance.coin, d.GetCoin());
+        Assert.Equal(2, d.GetLevel());
+        Assert.Equal(10, d.GetEXP());
+    }
+
+    /// <summary>The hero's hall walked up and back first, so the shots fly over revealed tiles.</summary>
+    [Theory]
+    [InlineData(Enemy.ENEMY_TYPE.WARRIOR01, 5, 10)]
+    [InlineData(Enemy.ENEMY_TYPE.ARCHER01, 1.5f, 10)]
+    [InlineData(Enemy.ENEMY_TYPE.MAGE, 1.5f, 5)]
+    public void Enemies_find_chase_and_hurt_the_hero(Enemy.ENEMY_TYPE type, float seconds, float damage)
+    {
+        PLayerController p = Play();
+        Walk(0, 1, 1.2f);
+        Walk(0, -1, 1.2f);
+        Enemy foe = Room.CreateEnemy(type, p.transform.position + Vector3.forward * 5);
+        Host.Run(seconds);
+        Assert.Equal(100 - damage, p.GetPlayerData().GetHealth(), 3);
+        Assert.True(Vector3.Distance(foe.transform.position, p.transform.position) < (damage > 5 ? 2 : 6));
+    }
 }

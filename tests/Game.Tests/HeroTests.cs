@@ -70,7 +70,8 @@ public class HeroTests : TestGame
     }
 
     /// <summary>
-    /// Floor 5 also unlocks the archer, whose copy on the reveal panel must not take the hero's place.
+    /// Issue 6 mend 10 (the critical). Floor 5 also unlocks the archer, whose copy on the reveal panel
+    /// must not take the hero's place.
     /// </summary>
     [Fact]
     public void The_next_floor_makes_the_player_with_the_carried_level_and_critical()

@@ -172,4 +172,108 @@ public class RunTests : TestGame
         Load("Play");
         Assert.Equal(GameManager.GAME_STATE.PLAY, Gm.state);
     }
+
+    /// <summary>What a resume must bring back: hero, map, gate, boss room and enemies.</summary>
+    static string Floor()
+    {
+        DungeonGenerator dg = DungeonGenerator.instance;
+        PlayerData d = Hero.GetPlayerData();
+        return string.Join(" ", GameManager.floor, Hero.transform.position, d.GetLevel(), d.GetHealth(), Gm.coin,
+            dg.matrixBlock.Sum(c => c.Count(b => b != null)), dg.matrixBlock.Sum(c => c.Count(b => b != null && b.isOpen)),
+            dg.listRoom.Count, dg.gate.transform.position, Boss.transform.position, Gm.enemiesList.Count + Gm.dataList.Count);
+    }
+
+    static void Continue()
+    {
+        Load("Menu1");
+        Assert.NotNull(Find("ContinueView"));
+        Type("click MenuController OnContinue");
+        Host.Step();
+        Host.Step();
+        Assert.Equal("PlayResume", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Background_SavesFloor_ContinueRebuildsIt_ClosedRoomBarsDoors_CoinsKeptOnQuit()
+    {
+        Load("Play");
+        Rectangle room = DungeonGenerator.instance.listRoom[0];
+        Walk(Block.GetPosition(room.left, room.top));
+        Gm.enemiesList[0].GetHit(10000);
+        Type("pause");
+        Assert.True(File.Exists(MapSaver.GetFileDir()));
+        string saved = Floor();
+        Continue();
+        Assert.Equal(saved, Floor());
+        Rectangle closed = DungeonGenerator.instance.listRoom.First(r => r.isCloseRoom);
+        Walk(Block.GetPosition(closed.left, closed.top));
+        Assert.Equal(closed.listDoor.Count, Host.All.Count(g => g.name == "BlockGate"));
+        Host.Run(0.5f);
+        Gm.enemiesList.Last().GetHit(10000);
+        int coin = Hero.GetPlayerData().GetCoin();
+        Type("click GameManager OnQuitClick");
+        Assert.True(coin > 0);
+        Assert.Equal(coin, PlayerPrefs.GetInt("Coin"));
+    }
+
+    [Fact]
+    public void Continue_InTheBossFight_BringsBackHurtKingBehindShutDoor()
+    {
+        Load("Play");
+        MeetKing().GetHit(100);
+        Host.Run(1);
+        Type("pause");
+        Continue();
+        Assert.Equal(110, DoorAngle, 1);
+        Host.Run(1);
+        SkeKing king = Object.FindObjectOfType<SkeKing>();
+        Assert.Equal(400, king.GetData().health);
+        Assert.Equal(0, DoorAngle, 1);
+        Assert.True(Gm.gameView.activeSelf);
+        Host.Run(4);
+        Assert.Null(Find("Camera"));
+    }
+
+    [Fact]
+    public void Guide_OfferedOnFirstFloorOnly_OkShowsTheGuides()
+    {
+        Load("Play");
+        Type("wait 2");
+        Assert.NotNull(Find("GuideConfirm"));
+        Type("click GameManager GuideOK");
+        Assert.Null(Find("GuideConfirm"));
+        Assert.Contains("Move", Type("show"));
+        Assert.NotNull(Find("DashGuide"));
+        Assert.NotNull(Find("MapGuide"));
+        Load("Play");
+        Type("wait 3");
+        Assert.Null(Find("GuideConfirm"));
+    }
+
+    [Fact]
+    public void EffectHelpers_TurnSplashCamera_AndRunBossSummoningEffect()
+    {
+        Transform cam = Find("SplashCamera").transform;
+        Vector3 from = cam.position;
+        Host.Run(1);
+        Assert.NotEqual(from, cam.position);
+        Assert.Equal(from.magnitude, cam.position.magnitude, 3);
+        Load("Play");
+        Walk(Boss.transform.position);
+        Host.Run(2.5f);
+        Assert.True(Boss.transform.Find("Effect").localEulerAngles.y > 10);
+        GameObject land = Find("Landing1");
+        Vector3 at = land.transform.position;
+        Assert.True(land.particleSystem.isPlaying);
+        Assert.Equal(1, land.transform.Find("Dust").particleSystem.renderer.sortingLayerID);
+        Host.Run(0.5f);
+        Assert.NotEqual(at, land.transform.position);
+        Host.Run(0.6f);
+        Assert.True(land.particleSystem.isStopped);
+        Assert.False(land.GetComponent<CFX3_Demo_Translate>().enabled);
+        Host.Run(1);
+        Assert.False(land.activeSelf);
+        Host.Run(3);
+        Assert.Null(Find("Landing1"));
+    }
 }
