@@ -18,11 +18,16 @@ public static class Setup
     static readonly string[] Models = { "Block__4", "Block__3", "Block__1_0", "Block__1_1", "Block__1_2", "Block__1_3",
         "Block_0", "Block_1", "Block_2", "Block_3", "Block_4", "Block_5", "Block_6", "Block_7" };
 
+    /// <summary>The layers of the map's reveal triggers and of the enemies' shots, which meet neither.</summary>
+    const int MapLayer = 8, EnemyShotLayer = 9;
+
     public static void Register()
     {
         if (registered)
             return;
         registered = true;
+        Physics.IgnoreLayerCollision(EnemyShotLayer, EnemyShotLayer);
+        Physics.IgnoreLayerCollision(EnemyShotLayer, MapLayer);
         Host.Assets(Prefabs);
         Host.RegisterResource("Player/Knight", P["Knight"]);
         Host.RegisterResource("Player/Elf", P["Elf"]);
@@ -188,6 +193,7 @@ public static class Setup
         GameObject b = Prefab("Block");
         Block block = b.AddComponent<Block>();
         GameObject s = Go("block", b);
+        s.layer = MapLayer;
         block.spr = s.AddComponent<SpriteRenderer>();
         Box(s, 5, 5);
         foreach (string n in Models)
@@ -212,6 +218,7 @@ public static class Setup
     {
         GameObject m = Prefab(name);
         GameObject s = Go("block", m);
+        s.layer = MapLayer;
         s.AddComponent<SpriteRenderer>();
         Box(s, 15, 15);
         Go(icon, s, false);
@@ -407,6 +414,7 @@ public static class Setup
     {
         Shot<EnemyArrow>("Arrow").deathEffect = "";
         Shot<EnemyArrow>("MageBullet").deathEffect = "MagicBallExplode";
+        P["Arrow"].layer = P["MageBullet"].layer = EnemyShotLayer;
         Shot<KnightBullet>("KnightBullet");
         ArcherNormalArrow na = Shot<ArcherNormalArrow>("ArcherNormalArrow");
         na.trail = na.gameObject.AddComponent<TrailRenderer>();

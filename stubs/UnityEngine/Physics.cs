@@ -49,6 +49,24 @@ namespace UnityEngine
         internal override Vector3 Center { get { return center; } }
     }
 
+    /// The project's layer collision matrix: pairs of layers whose colliders never meet.
+    public static class Physics
+    {
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            (int, int) k = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+            if (ignore) ignored.Add(k); else ignored.Remove(k);
+        }
+
+        internal static bool Meet(Collider a, Collider b)
+        {
+            int l1 = a.go.layer, l2 = b.go.layer;
+            return !ignored.Contains(l1 < l2 ? (l1, l2) : (l2, l1));
+        }
+    }
+
     public static partial class Host
     {
         static readonly List<Collider> colliders = new List<Collider>();
@@ -92,9 +110,9 @@ namespace UnityEngine
             {
                 Collider a = dyn[i];
                 for (int j = i + 1; j < dyn.Count; j++)
-                    if (dyn[j].body != a.body && Overlap(a, dyn[j])) now.Add(Pair(a, dyn[j]));
+                    if (dyn[j].body != a.body && Overlap(a, dyn[j]) && UnityEngine.Physics.Meet(a, dyn[j])) now.Add(Pair(a, dyn[j]));
                 foreach (Collider b in stat)
-                    if (Overlap(a, b)) now.Add(Pair(a, b));
+                    if (Overlap(a, b) && UnityEngine.Physics.Meet(a, b)) now.Add(Pair(a, b));
             }
             List<(Collider, Collider)> ended = new List<(Collider, Collider)>();
             foreach ((Collider, Collider) p in pairs)

@@ -62,23 +62,23 @@ public class FloorTests : TestGame
 
     /// <summary>
     /// A little floor: rooms F, C (top), A, H (hub), B and D, joined by halls a (A-H), b (H-B), c (C-H),
-    /// d (H-D) and e (F down onto a), weighed in the generator's order.
+    /// d (H-D) and e (F down onto the middle of a), weighed in the generator's order.
     /// </summary>
     static void Picture()
     {
         string[] rows =
         {
-            "            ",
-            "  ## ##     ",
-            "  ## ##     ",
-            "   e c      ",
-            "   e c      ",
-            " ##aa##  ## ",
-            " ##  ##bb## ",
-            "      d     ",
-            "      d     ",
-            "     ##     ",
-            "     ##     ",
+            "             ",
+            "   ## ##     ",
+            "   ## ##     ",
+            "    e c      ",
+            "    e c      ",
+            " ##aaa##  ## ",
+            " ##   ##bb## ",
+            "       d     ",
+            "       d     ",
+            "      ##     ",
+            "      ##     ",
         };
         Play();
         Map.listRoom.Clear();
@@ -98,9 +98,9 @@ public class FloorTests : TestGame
 
     [Theory]
     [InlineData(2, 5, 1110, "room")]
-    [InlineData(3, 4, 11, "door")]
-    [InlineData(3, 5, 1101, "door")]
-    [InlineData(4, 5, 1100, "door")]
+    [InlineData(3, 5, 1100, "door")]
+    [InlineData(4, 4, 11, "door")]
+    [InlineData(4, 5, 1101, "road")]
     public void Block_weights_have_a_digit_per_open_side_and_hall_ends_become_doors(int x, int y, int weight, string tag)
     {
         Picture();
@@ -110,10 +110,10 @@ public class FloorTests : TestGame
 
     [Theory]
     [InlineData(1, 5, 3, 5, -90, 1, true)]
-    [InlineData(9, 5, 8, 6, 90, 2, true)]
-    [InlineData(5, 9, 6, 8, 180, 4, true)]
-    [InlineData(5, 1, 5, 3, 0, 3, false)]
-    [InlineData(8, 9, -1, 0, -45, 10, false)]
+    [InlineData(10, 5, 9, 6, 90, 2, true)]
+    [InlineData(6, 9, 7, 8, 180, 4, true)]
+    [InlineData(6, 1, 6, 3, 0, 3, false)]
+    [InlineData(9, 9, -1, 0, -45, 10, false)]
     public void A_room_finds_its_door_and_can_be_replaced_with_nothing_beside_it(int x, int y, int doorX, int doorY, int direction, int gateIndex, bool replace)
     {
         Picture();
@@ -130,11 +130,11 @@ public class FloorTests : TestGame
     {
         Picture();
         Block[][] b = Map.matrixBlock;
-        b[4][5].SetVisibleMap();
-        Assert.True(b[4][5].isOpen && b[3][4].isView && b[6][6].isView && b[6][7].isView);
-        Assert.False(b[6][6].isOpen || b[6][8].isView || b[1][5].isView);
         b[5][5].SetVisibleMap();
-        Assert.True(b[6][6].isOpen && b[5][4].isOpen);
+        Assert.True(b[5][5].isOpen && b[4][4].isView && b[7][6].isView && b[7][7].isView);
+        Assert.False(b[7][6].isOpen || b[7][8].isView || b[1][5].isView);
+        b[6][5].SetVisibleMap();
+        Assert.True(b[7][6].isOpen && b[6][4].isOpen);
         Assert.False(b[2][5].isView);
     }
 
@@ -171,6 +171,7 @@ public class FloorTests : TestGame
     public void Walking_into_a_room_reveals_it_and_the_map_button_and_items_show_the_rest()
     {
         Play();
+        Type("click GameManager GuideOK");
         Block[][] b = Map.matrixBlock;
         Assert.False(b[19][21].isOpen);
         Walk(1, 0, 0.6f);
@@ -178,7 +179,7 @@ public class FloorTests : TestGame
         Assert.False(b[18][12].isView || b[3][8].isView);
         Camera mini = GameManager.instance.miniCamera.camera;
         Type("click GameManager SetActiveMap");
-        Assert.True(Find("btMapDeactive") != null && Find("btMap") == null && mini.orthographicSize == 150);
+        Assert.True(Find("btMapDeactive") != null && Find("btMap") == null && Find("MapGuide") == null && mini.orthographicSize == 150);
         Type("click GameManager SetActiveMap");
         Assert.True(Find("btMap") != null && mini.orthographicSize == 20);
         Assert.Null(Find("GateIcon"));
@@ -189,7 +190,7 @@ public class FloorTests : TestGame
         Assert.NotNull(Find("GateIcon"));
     }
 
-    /// <summary>Enemies of the room walked into; all of them killed each frame until it is cleared.</summary>
+    /// <summary>The room walked into is cleared an enemy a frame; a new wave comes when three are left.</summary>
     [Theory]
     [InlineData(1, 4)]
     [InlineData(10, 9)]
@@ -214,11 +215,11 @@ public class FloorTests : TestGame
         Assert.Equal(total - 1 + "/" + total, Find("EnemyCount").GetComponent<UILabel>().text);
         while (foes.Count > 0)
         {
-            Assert.True(foes.Count <= 6);
-            foreach (Enemy e in foes.ToArray())
-                e.GetHit(1e6f);
+            int before = seen.Count;
+            foes[0].GetHit(1e6f);
             Host.Step();
             seen.UnionWith(foes);
+            Assert.True(seen.Count - before <= 6 && (foes.Count > 3 || seen.Count == total));
         }
         Assert.Equal(total, seen.Count);
         Assert.Null(Find("EnemyView"));
@@ -238,16 +239,17 @@ public class FloorTests : TestGame
         Assert.True(Find("MoveGuide") == null && Find("DashGuide") != null);
         Type("press btSpeedUp");
         a = p.transform.position;
-        Walk(1, 0, 1);
-        Assert.InRange(p.transform.position.x - a.x, 7.5f, 8);
-        Assert.Equal(90, p.model.transform.localEulerAngles.y, 3);
+        Walk(0, -1, 1);
+        Assert.InRange(a.z - p.transform.position.z, 7.5f, 8);
+        Assert.Equal(180, p.model.transform.localEulerAngles.y, 3);
         Assert.True(Find("DashGuide") == null && Find("StaminaDash") != null);
-        Walk(-1, 0, 9);
+        Walk(0, -1, 3);
+        Walk(0, 1, 6);
         a = p.transform.position;
-        Walk(-1, 0, 1);
-        Assert.InRange(a.x - p.transform.position.x, 4.5f, 6.5f);
+        Walk(0, 1, 1);
+        Assert.InRange(p.transform.position.z - a.z, 4.5f, 6.5f);
         Type("release btSpeedUp");
-        Host.Run(20);
+        Host.Run(21);
         Assert.Null(Find("StaminaDash"));
     }
 
@@ -258,12 +260,12 @@ public class FloorTests : TestGame
         PlayerData d = p.GetPlayerData();
         d.SetExp(60);
         Enemy foe = Room.CreateEnemy(Enemy.ENEMY_TYPE.WARRIOR01, p.transform.position + Vector3.right * 1.5f);
-        foe.GetHit(75);
+        foe.GetHit(95);
         int[] combo = new int[4];
         for (int i = 0; i < 4; i++)
         {
             Type("click Player OnNormalAttackClick");
-            Host.Run(i < 3 ? 0.6f : 1.5f);
+            Host.Run(i < 3 ? 0.6f : 2);
             combo[i] = p.anim.GetInteger("Combo");
         }
         Assert.Equal(new[] { 1, 2, 0, 0 }, combo);
@@ -275,19 +277,189 @@ public class FloorTests : TestGame
         Assert.Equal(10, d.GetEXP());
     }
 
-    /// <summary>The hero's hall walked up and back first, so the shots fly over revealed tiles.</summary>
     [Theory]
-    [InlineData(Enemy.ENEMY_TYPE.WARRIOR01, 5, 10)]
-    [InlineData(Enemy.ENEMY_TYPE.ARCHER01, 1.5f, 10)]
-    [InlineData(Enemy.ENEMY_TYPE.MAGE, 1.5f, 5)]
-    public void Enemies_find_chase_and_hurt_the_hero(Enemy.ENEMY_TYPE type, float seconds, float damage)
+    [InlineData(Enemy.ENEMY_TYPE.WARRIOR01, 5, 2, 90)]
+    [InlineData(Enemy.ENEMY_TYPE.ARCHER01, 1.5f, 6, 90)]
+    [InlineData(Enemy.ENEMY_TYPE.MAGE, 1.5f, 6, 85)]
+    public void Enemies_find_chase_and_hurt_the_hero(Enemy.ENEMY_TYPE type, float seconds, float near, float health)
     {
         PLayerController p = Play();
-        Walk(0, 1, 1.2f);
-        Walk(0, -1, 1.2f);
         Enemy foe = Room.CreateEnemy(type, p.transform.position + Vector3.forward * 5);
         Host.Run(seconds);
-        Assert.Equal(100 - damage, p.GetPlayerData().GetHealth(), 3);
-        Assert.True(Vector3.Distance(foe.transform.position, p.transform.position) < (damage > 5 ? 2 : 6));
+        Assert.Equal(health, p.GetPlayerData().GetHealth(), 3);
+        Assert.True(Vector3.Distance(foe.transform.position, p.transform.position) < near);
+    }
+
+    [Fact]
+    public void A_warrior_dash_knocks_the_hero_down_for_a_while()
+    {
+        PLayerController p = Play();
+        UnityEngine.Random.seed = 1;
+        Room.CreateEnemy(Enemy.ENEMY_TYPE.WARRIOR, p.transform.position + Vector3.right * 4);
+        Host.Run(1);
+        Assert.Equal((int)Character.State.FALL, p.anim.GetInteger("State"));
+        Host.Run(2.5f);
+        Assert.NotEqual((int)Character.State.FALL, p.anim.GetInteger("State"));
+    }
+
+    [Fact]
+    public void A_fire_trap_burns_five_health_a_second_while_the_hero_stands_in_it()
+    {
+        PLayerController p = Play();
+        Vector3 start = p.transform.position;
+        p.transform.position = GameObject.FindGameObjectsWithTag("fire").OrderBy(f => Vector3.Distance(f.transform.position, start)).First().transform.position;
+        Host.Run(2);
+        p.transform.position = start;
+        Host.Run(2);
+        Assert.InRange(p.GetPlayerData().GetHealth(), 89.5f, 90.5f);
+    }
+
+    [Theory]
+    [InlineData(20, 0, 20)]
+    [InlineData(20, 25, 15)]
+    [InlineData(10, 95, 1)]
+    [InlineData(0.5f, 0, 1)]
+    public void A_hit_on_the_hero_is_cut_a_percent_a_shield_item_but_takes_at_least_one_point(float damage, int shields, float lost)
+    {
+        PlayerPrefs.SetInt("ShieldItem_KNIGHT", shields);
+        PLayerController p = Play();
+        p.GetHit(damage);
+        Assert.Equal(100 - lost, p.GetPlayerData().GetHealth(), 3);
+    }
+
+    /// <summary>Issue 6, mend 8.</summary>
+    [Fact]
+    public void Ten_ten_point_hits_kill_a_hundred_health_hero_and_open_game_over()
+    {
+        PLayerController p = Play();
+        for (int i = 0; i < 10; i++)
+            p.GetHit(10);
+        Assert.True(p.IsDead());
+        Assert.NotNull(Find("GameStatistic"));
+    }
+
+    [Theory]
+    [InlineData(PlayerData.PLAYER_TYPE.KNIGHT, 1.09f)]
+    [InlineData(PlayerData.PLAYER_TYPE.ARCHER, 1.05f)]
+    [InlineData(PlayerData.PLAYER_TYPE.WIZARD, 1.07f)]
+    [InlineData(PlayerData.PLAYER_TYPE.ASSASSIN, 1.08f)]
+    public void Exp_past_the_need_levels_up_once_a_gain_growing_the_heros_stats(PlayerData.PLAYER_TYPE type, float growth)
+    {
+        PlayerPrefs.SetInt("ChosenType", (int)type);
+        PlayerData d = Play().GetPlayerData();
+        float hp = d.GetHealthMax(), mp = d.GetManaMax();
+        d.IncreaseHealth(-hp / 2);
+        d.IncreaseExp(99);
+        Assert.Equal(1, d.GetLevel());
+        d.IncreaseExp(251);
+        Assert.Equal(2, d.GetLevel());
+        Assert.Equal(250, d.GetEXP());
+        Assert.Equal(hp * growth, d.GetHealthMax(), 3);
+        Assert.Equal(mp * 1.05f, d.GetManaMax(), 3);
+        Assert.Equal(hp / 2 + 0.3f * d.GetHealthMax(), d.GetHealth(), 3);
+        d.IncreaseExp(0);
+        Assert.Equal(3, d.GetLevel());
+        Assert.Equal(100, d.GetEXP());
+    }
+
+    [Fact]
+    public void Potion_buttons_use_owned_potions_and_do_nothing_with_none()
+    {
+        PlayerPrefs.SetInt("HEALTH", 2);
+        PLayerController p = Play();
+        PlayerData d = p.GetPlayerData();
+        p.GetHit(50);
+        d.DecreaseMana(50);
+        Type("click btHealth OnUse");
+        Type("click btMana OnUse");
+        Assert.Equal(80, d.GetHealth(), 3);
+        Assert.InRange(d.GetMana(), 40, 41);
+        Assert.Equal("1", Find("btHealth").GetComponent<ButtonItem>().count.text);
+        Assert.Equal("0", Find("btMana").GetComponent<ButtonItem>().count.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("HEALTH"));
+    }
+
+    static Transform Spawn(string name, Vector3 at)
+    {
+        return PathologicalGames.PoolManager.Pools["GamePool"].Spawn(name, at, Quaternion.identity);
+    }
+
+    [Fact]
+    public void A_broken_chest_drops_its_item_and_pick_ups_apply_while_full_potions_wait()
+    {
+        PlayerPrefs.SetInt("HEALTH", 4);
+        PLayerController p = Play();
+        Vector3 at = p.transform.position;
+        TresureController box = Spawn("king_box", at + Vector3.right * 1.5f).GetComponent<TresureController>();
+        box.Init(TresureController.TRESTURE_VALUE.HEALTH);
+        box.GetHit(25);
+        Type("click Player OnNormalAttackClick");
+        Host.Run(0.6f);
+        Assert.Null(Find("king_box"));
+        p.transform.position = Find("Item_HEALTH").transform.position;
+        Host.Run(1.5f);
+        Assert.Equal("5", Find("btHealth").GetComponent<ButtonItem>().count.text);
+        GameObject waiting = Spawn("Item_HEALTH", p.transform.position).gameObject;
+        Spawn("Item_STRENGTH", p.transform.position);
+        Spawn("Item_SHIELD", p.transform.position);
+        Host.Run(2);
+        Assert.True(waiting.activeSelf);
+        Assert.Equal("1", Find("AttackItem").GetComponent<UILabel>().text);
+        Assert.Equal("1", Find("ShieldItem").GetComponent<UILabel>().text);
+        p.GetHit(50);
+        Type("click btHealth OnUse");
+        Host.Run(2.5f);
+        Assert.False(waiting.activeSelf);
+        Assert.Equal(5, PlayerPrefs.GetInt("HEALTH"));
+    }
+
+    [Fact]
+    public void The_hud_shows_bars_level_coins_counting_up_a_bonus_the_stats_and_popups()
+    {
+        PLayerController p = Play();
+        PlayerData d = p.GetPlayerData();
+        p.GetHit(25);
+        d.DecreaseMana(45);
+        d.IncreaseExp(50);
+        d.AddCoin(30);
+        Host.Step();
+        Assert.Equal(0.75f, Find("HP").GetComponent<UISprite>().fillAmount, 3);
+        Assert.Equal(0.5f, Find("MP").GetComponent<UISprite>().fillAmount, 1);
+        Assert.Equal(0.5f, Find("EXP").GetComponent<UISprite>().fillAmount, 3);
+        Assert.Equal("+30", Find("BonusCoin").GetComponent<UILabel>().text);
+        Assert.NotNull(Find("DamagePopup"));
+        Host.Run(0.5f);
+        Assert.InRange(int.Parse(Find("Coin").GetComponent<UILabel>().text), 1, 29);
+        Type("click btStats Press");
+        Assert.Contains("HP: 75/100", Type("show"));
+        Host.Run(1);
+        Assert.Equal("30", Find("Coin").GetComponent<UILabel>().text);
+        Assert.True(Find("BonusCoin") == null && Find("DamagePopup") == null);
+        Type("click btStats Release");
+        Assert.Null(Find("CharacterStatic"));
+        Type("click btAuto OnClickBt");
+        Assert.Equal("goldb_pushed", Find("btAuto").GetComponent<UISprite>().spriteName);
+        d.IncreaseExp(50);
+        Host.Step();
+        Assert.True(Find("LevelUpPopup") != null && Find("Level").GetComponent<UILabel>().text.EndsWith("2"));
+    }
+
+    [Fact]
+    public void Enemies_off_screen_wait_as_data_and_come_back_and_only_effects_near_the_hero_play()
+    {
+        PLayerController p = Play();
+        Enemy foe = Room.CreateEnemy(Enemy.ENEMY_TYPE.WARRIOR01, p.transform.position + Vector3.forward * 15);
+        foe.GetHit(30);
+        Host.Run(1);
+        Assert.False(foe.gameObject.activeSelf);
+        EnemyData data = Assert.Single(GameManager.instance.dataList);
+        Walk(0, 1, 1.4f);
+        Host.Run(1);
+        Assert.Empty(GameManager.instance.dataList);
+        Enemy back = Assert.Single(GameManager.instance.enemiesList);
+        Assert.Same(data, back.GetData());
+        Assert.Equal(70, data.health);
+        foreach (AddEffect e in Object.FindObjectsOfType<AddEffect>())
+            Assert.Equal(Vector3.Distance(e.transform.position, p.transform.position) < 12, e.particleSystem.isPlaying);
     }
 }

@@ -16,6 +16,8 @@ public abstract class TestGame : IDisposable
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
         Environment.SetEnvironmentVariable("GAME_SEED", "3");
+        // The last test's hero writes its coins to prefs as it is torn down, so that goes first.
+        Host.Reset();
         foreach (string f in Directory.GetFiles(dir))
             File.Delete(f);
         PlayerPrefs.DeleteAll();
