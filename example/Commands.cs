@@ -65,16 +65,26 @@ public static class Commands
 
     /// <summary>
     /// The object or, as a button wired to its panel's script, the nearest parent with a script that
-    /// has the method.
+    /// has the method, else the first active object with one (a button wired to another panel).
     /// </summary>
     static GameObject Receiver(GameObject go, string method)
     {
         for (Transform t = go.transform; t != null; t = t.parent)
-            foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
-                for (Type k = b.GetType(); k != typeof(MonoBehaviour); k = k.BaseType)
-                    if (Array.Exists(k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == method))
-                        return t.gameObject;
+            if (Has(t.gameObject, method))
+                return t.gameObject;
+        foreach (GameObject o in Host.All)
+            if (Has(o, method))
+                return o;
         return go;
+    }
+
+    static bool Has(GameObject go, string method)
+    {
+        foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+            for (Type k = b.GetType(); k != typeof(MonoBehaviour); k = k.BaseType)
+                if (Array.Exists(k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == method))
+                    return true;
+        return false;
     }
 
     /// <summary>
@@ -105,7 +115,7 @@ public static class Screen
     static int errorsShown;
 
     /// <summary>
-    /// The scene, the hero's bars, the active labels' texts (each once, in scene order), new errors,
+    /// The scene, the hero's bars, the active labels' texts (in scene order), new errors,
     /// and on a floor the map as far as it is revealed.
     /// </summary>
     public static string Show()
@@ -120,11 +130,10 @@ public static class Screen
             sb.AppendFormat(" HP {0}/{1} MP {2}/{3}", (int)d.GetHealth(), (int)d.GetHealthMax(), (int)d.GetMana(), (int)d.GetManaMax());
         }
         sb.AppendLine();
-        HashSet<string> seen = new HashSet<string>();
         foreach (GameObject go in Host.All)
         {
             UILabel l = go.GetComponent<UILabel>();
-            if (l != null && l.enabled && !string.IsNullOrEmpty(l.text) && seen.Add(l.text))
+            if (l != null && l.enabled && !string.IsNullOrEmpty(l.text))
                 sb.Append("  ").AppendLine(l.text.Replace("\n", " / "));
         }
         if (errorsShown > Host.Errors.Count)

@@ -267,6 +267,8 @@ public class PLayerController : Character
 		{
 			// Burning takes 5 health per second, applied each frame in proportion to deltaTime.
 			data.IncreaseHealth(-5f * Time.deltaTime);
+			if(data.GetHealth() <= 0)
+				SetState(State.DIE);
 
 			timeFire += Time.deltaTime;
 			// The "5" popup is shown once per second of burning, and the leftover time is kept so

@@ -1,10 +1,7 @@
-// Stand-in for the Android plugin that hides the system navigation bar: records that it was asked.
+// Stand-in for the Android plugin that hides the system navigation bar: there is no navigation bar here, so it does nothing.
 public static class DisableSystemUI
 {
-    public static int calls;
-
     public static void DisableNavUI()
     {
-        calls++;
     }
 }

@@ -10,11 +10,10 @@ public class IAPManager
 
     public static IAPManager instance { get { return store ?? (store = new IAPManager()); } }
 
-    /// Product id -> price text; Android ids are lower-case.
+    /// Product id -> price text.
     public Dictionary<string, string> listItem = new Dictionary<string, string>
     {
         { "Coin5", "$0.99" }, { "Coin10", "$1.99" }, { "Coin50", "$4.99" }, { "Coin100", "$9.99" },
-        { "coin5", "$0.99" }, { "coin10", "$1.99" }, { "coin50", "$4.99" }, { "coin100", "$9.99" },
     };
 
     public static void SetPaidForTest(bool isPaid)

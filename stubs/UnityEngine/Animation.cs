@@ -81,8 +81,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { Params[name] = value; }
         public void SetBool(string name, bool value) { Params[name] = value; }
-        public float GetFloat(string name) { object v; return Params.TryGetValue(name, out v) && v is float f ? f : 0f; }
-        public bool GetBool(string name) { object v; return Params.TryGetValue(name, out v) && v is bool b && b; }
         public int GetInteger(string name) { object v; return Params.TryGetValue(name, out v) && v is int i ? i : 0; }
 
         /// Setting "State" to a mapped value plays that state's clip (unless it is already the one playing).
@@ -121,8 +119,6 @@ namespace UnityEngine
             playing = true;
             return true;
         }
-
-        public void Stop() { playing = false; }
 
         internal void Advance()
         {

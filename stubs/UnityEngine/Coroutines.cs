@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -29,7 +28,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
     }
 
     /// A download: done on the next frame; bytes from a local path or file:// URL, a blank texture.
@@ -41,11 +39,8 @@ namespace UnityEngine
         public WWW(string url) { this.url = url; }
 
         public string url { get; private set; }
-        public string error { get { return null; } }
         public bool isDone { get { return Time.frameCount > frame; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public byte[] bytes
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's GameObject: components, tag, activation (Awake/OnEnable/OnDisable), messages, find by name or tag.
+// Stand-in for Unity's GameObject: components, tag, activation (Awake/OnEnable/OnDisable), messages, find by tag.
 using System;
 using System.Collections.Generic;
 
@@ -12,8 +12,6 @@ namespace UnityEngine
         internal readonly bool asset;
         internal bool keep;
         Transform trans;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -36,8 +34,6 @@ namespace UnityEngine
         {
             get { return activeSelf && !destroyed && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); }
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public void SetActive(bool value)
         {
@@ -127,8 +123,6 @@ namespace UnityEngine
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-
-        public static GameObject Find(string name) { return Host.Find(name); }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: the Host drives frames, messages, scenes and destroys (stand-in-only API, see the contract).
+// Stand-in for Unity's player loop: the Host drives frames, messages, scenes and destroys (stand-in-only API used by the start and the tests).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,6 @@ namespace UnityEngine
     public static partial class Host
     {
         internal const float Frame = 1f / 30f;
-        public static readonly List<string> Log = new List<string>();
         public static readonly List<string> Errors = new List<string>();
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -52,13 +51,6 @@ namespace UnityEngine
 
         public static void Send(GameObject go, string method, object arg = null) { go.SendMessage(method, arg); }
 
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject g in objects)
-                if (!g.destroyed && g.name == name && g.activeInHierarchy) return g;
-            return null;
-        }
-
         /// The active scene objects, in creation order.
         public static IEnumerable<GameObject> All { get { return objects.FindAll(g => !g.destroyed && g.activeInHierarchy); } }
 
@@ -79,24 +71,10 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = Frame * Time.timeScale;
             Time.now += Time.deltaTime;
-            Time.realtimeSinceStartup += Frame;
             Input.down = keys;
             keys = new HashSet<KeyCode>();
 
-            for (bool any = true; any;)
-            {
-                // Behaviours made during Start also start now, before any Update.
-                MonoBehaviour[] s = starts.ToArray();
-                starts.Clear();
-                any = false;
-                foreach (MonoBehaviour b in s)
-                {
-                    if (b.destroyed) continue;
-                    if (!b.on) { starts.Add(b); continue; }
-                    b.started = any = true;
-                    if (Call(b, "Start", null) is System.Collections.IEnumerator e) b.StartCoroutine(e);
-                }
-            }
+            RunStarts();
             for (int i = 0, n = live.Count; i < n; i++)
             {
                 MonoBehaviour b = live[i];
@@ -124,8 +102,28 @@ namespace UnityEngine
                 load = null;
                 loadOp = null;
                 LoadNow(l, op);
+                // The new scene starts before its first frame is shown.
+                RunStarts();
             }
             Input.down.Clear();
+        }
+
+        static void RunStarts()
+        {
+            for (bool any = true; any;)
+            {
+                // Behaviours made during Start also start now, before any Update.
+                MonoBehaviour[] s = starts.ToArray();
+                starts.Clear();
+                any = false;
+                foreach (MonoBehaviour b in s)
+                {
+                    if (b.destroyed) continue;
+                    if (!b.on) { starts.Add(b); continue; }
+                    b.started = any = true;
+                    if (Call(b, "Start", null) is System.Collections.IEnumerator e) b.StartCoroutine(e);
+                }
+            }
         }
 
         /// Back to a blank start: every scene object destroyed, clocks, queues, logs and settings reset.
@@ -141,11 +139,10 @@ namespace UnityEngine
             loadOp = null;
             keys.Clear();
             Input.down.Clear();
-            Time.now = Time.realtimeSinceStartup = Time.deltaTime = 0;
+            Time.now = Time.deltaTime = 0;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Application.level = "";
-            Log.Clear();
             Errors.Clear();
             dataDir = null;
             language = null;
@@ -195,7 +192,6 @@ namespace UnityEngine
 
         internal static void Print(string line, bool error)
         {
-            Log.Add(line);
             if (error) Errors.Add(line);
             if (Verbose) Console.Error.WriteLine(line);
         }
@@ -422,7 +418,6 @@ namespace UnityEngine
             if (op != null)
             {
                 op.isDone = true;
-                op.progress = 1f;
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's cameras, renderers, particle systems, materials, shaders, textures, fonts and sprites: state only, no drawing.
+// Stand-in for Unity's cameras, renderers, particle systems, materials, shaders, textures and fonts: state only, no drawing.
 using System;
 using System.Collections.Generic;
 
@@ -7,12 +7,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public bool orthographic;
         public float orthographicSize = 5f;
         public RenderTexture targetTexture;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = Color.black;
-        public float depth;
 
         /// The first enabled camera tagged "MainCamera" on an active object, else the first enabled one.
         public static Camera main
@@ -38,7 +35,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Material sharedMaterial;
         public int sortingLayerID;
-        public int sortingOrder;
         [NonSerialized] Material instance;
 
         /// This renderer's own material (a copy of the shared one made on first use).
@@ -55,7 +51,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class TrailRenderer : Renderer
@@ -131,12 +126,7 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
-    public class RenderTexture : Texture
-    {
-        public int depth;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-    }
+    public class RenderTexture : Texture { }
 
     public class Font : Object { }
-    public class Sprite : Object { }
 }

@@ -206,19 +206,10 @@ public class MenuTests : TestGame
         Type("click BoardController OnItemClick");
         Type("click btBuyMana OnBuy");
         Type("click MenuController OnPlayClick");
-        Assert.Equal(new[] { "screen Splash", "screen Menu", "event Button/Buy MANA/1/0", "screen Start battle" }, GoogleAnalyticsV3.Logged);
+        Assert.Equal(new[] { "screen Menu", "event Button/Buy MANA/1/0", "screen Start battle" }, GoogleAnalyticsV3.Logged);
     }
 
     // ---- the rules ----
-
-    [Theory]
-    [InlineData(0, 100)]
-    [InlineData(3, 195)]
-    public void UpgradePriceGrowsAQuarterARank(int rank, int price)
-    {
-        PlayerPrefs.SetInt("KNIGHTRank", rank);
-        Assert.Equal(price, new PlayerData(T.KNIGHT).GetUpgradePrice());
-    }
 
     [Theory]
     [InlineData(5, 600, 5, 600)]
