@@ -100,6 +100,14 @@ public static class Setup
         return c;
     }
 
+    /// <summary>A thin solid wall (tag "wall") centred at x, z on the model, w by d.</summary>
+    static GameObject Wall(GameObject m, float x, float z, float w, float d, string name = "Wall")
+    {
+        GameObject g = At(Go(name, m, true, "wall"), x, 0, z);
+        Box(g, w, d, false);
+        return g;
+    }
+
     static Rigidbody Body(GameObject go)
     {
         Rigidbody r = go.AddComponent<Rigidbody>();
@@ -198,6 +206,13 @@ public static class Setup
         Box(s, 5, 5);
         foreach (string n in Models)
             Prefab(n);
+        // Unturned, Block__1_* closes the +z side, Block__3 +z and -x, Block__4 all but +z.
+        foreach (string n in new[] { "Block__1_0", "Block__1_1", "Block__1_2", "Block__1_3", "Block__3", "Block__4" })
+            Wall(P[n], 0, 2.25f, 5, 0.5f);
+        Wall(P["Block__3"], -2.25f, 0, 0.5f, 5);
+        Wall(P["Block__4"], -2.25f, 0, 0.5f, 5);
+        Wall(P["Block__4"], 2.25f, 0, 0.5f, 5);
+        Wall(P["Block__4"], 0, -2.25f, 5, 0.5f);
         foreach (string n in new[] { "Block_1", "Block_3", "Block_6" })
         {
             GameObject torch = At(Go("Torch", P[n]), 2, 1, 2);
@@ -223,8 +238,12 @@ public static class Setup
         Box(s, 15, 15);
         Go(icon, s, false);
         GateDoorGenerate g = m.AddComponent<GateDoorGenerate>();
-        g.left = At(Go("DoorLeft", m), -5, 0, 7.5f);
-        g.right = At(Go("DoorRight", m), 5, 0, 7.5f);
+        // The outer walls; the door side (-z, toward the door tile) is closed by the two slots.
+        Wall(m, 0, 7.25f, 15, 0.5f);
+        Wall(m, -7.25f, 0, 0.5f, 15);
+        Wall(m, 7.25f, 0, 0.5f, 15);
+        g.left = Wall(m, -5, -7.25f, 5, 0.5f, "DoorLeft");
+        g.right = Wall(m, 5, -7.25f, 5, 0.5f, "DoorRight");
         return m;
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIGrid: Reposition lays out the active children in cells, row by row.
+// Stand-in for NGUI's UIGrid: Reposition lays out the active children in cells, in one line.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,13 +7,10 @@ public class UIGrid : MonoBehaviour
     public enum Arrangement { Horizontal, Vertical }
 
     public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool sorted = false;
 
-    /// Lines the active children up (child order, or by name when sorted): along x with Horizontal,
-    /// down with Vertical, starting a new line after maxPerLine (0 = one line).
+    /// Lines the active children up in child order: along x with Horizontal, down with Vertical.
     public void Reposition()
     {
         List<Transform> list = new List<Transform>();
@@ -22,19 +19,12 @@ public class UIGrid : MonoBehaviour
             Transform t = transform.GetChild(i);
             if (t.gameObject.activeSelf) list.Add(t);
         }
-        if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        int x = 0, y = 0;
-        foreach (Transform t in list)
+        for (int x = 0; x < list.Count; x++)
         {
-            float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            float z = list[x].localPosition.z;
+            list[x].localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(cellWidth * x, 0f, z)
+                : new Vector3(0f, -cellHeight * x, z);
         }
     }
 }

@@ -80,11 +80,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.dead);
         }
 
-        internal static bool Invoking(MonoBehaviour b, string name)
-        {
-            return invokes.Exists(i => !i.dead && ReferenceEquals(i.b, b) && (name == null || i.name == name));
-        }
-
         /// Calls each invoke that has come due, earliest first; an object inactive by then drops it.
         static void RunInvokes()
         {

@@ -415,10 +415,7 @@ namespace UnityEngine
             Compact();
             Application.level = name;
             Deferred(build);
-            if (op != null)
-            {
-                op.isDone = true;
-            }
+            if (op != null) op.isDone = true;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics: Rigidbody (velocity moves it), Collider, BoxCollider, trigger enter/exit on the x/z plane.
+// Stand-in for Unity's physics: Rigidbody (velocity moves it), Collider, BoxCollider, solid push-out and trigger enter/exit on the x/z plane.
 using System;
 using System.Collections.Generic;
 
@@ -74,8 +74,9 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> pairs = new HashSet<(Collider, Collider)>();
         static readonly List<Collider> dyn = new List<Collider>(), stat = new List<Collider>();
 
-        /// Velocities move their transforms; then every overlap of a collider with a Rigidbody (on it or a parent)
-        /// against any other enabled collider is found, and the pairs that began or ended are told.
+        /// Velocities move their transforms and solid colliders push bodies out; then every overlap of a collider
+        /// with a Rigidbody (on it or a parent) against any other enabled collider is found, and the pairs that
+        /// began or ended are told.
         static void Physics()
         {
             foreach (Rigidbody r in bodies.ToArray())
@@ -99,12 +100,28 @@ namespace UnityEngine
                 if (c.destroyed || !c.enabled || !c.go.activeInHierarchy || Starting(c.go)) continue;
                 c.seen = frame;
                 Vector3 p = c.transform.position, s = c.transform.lossyScale;
-                Vector3 size = Vector3.Scale(c.Size, s), at = p + Vector3.Scale(c.Center, s);
-                float hx = Math.Abs(size.x) / 2f, hz = Math.Abs(size.z) / 2f;
+                Quaternion q = c.transform.rotation;
+                Vector3 size = Vector3.Scale(c.Size, s), at = p + q * Vector3.Scale(c.Center, s);
+                // A box turned a quarter about y (to the nearest quarter) swaps its x and z extents.
+                bool turn = ((int)Math.Round(q.eulerAngles.y / 90f) & 1) == 1;
+                float hx = Math.Abs(turn ? size.z : size.x) / 2f, hz = Math.Abs(turn ? size.x : size.z) / 2f;
                 c.x0 = at.x - hx; c.x1 = at.x + hx; c.z0 = at.z - hz; c.z1 = at.z + hz;
                 c.body = c.attachedRigidbody;
                 (c.body != null ? dyn : stat).Add(c);
             }
+            // Solid collision: a body's own non-trigger collider leaves the static non-trigger ones it
+            // overlaps along the shorter way on the ground plane.
+            foreach (Collider a in dyn)
+                if (!a.isTrigger && a.body.go == a.go && !a.body.isKinematic)
+                    foreach (Collider b in stat)
+                        if (!b.isTrigger && Overlap(a, b) && UnityEngine.Physics.Meet(a, b))
+                        {
+                            float l = a.x1 - b.x0, r = b.x1 - a.x0, d = a.z1 - b.z0, u = b.z1 - a.z0;
+                            float dx = l < r ? -l : r, dz = d < u ? -d : u;
+                            if (Math.Abs(dx) < Math.Abs(dz)) dz = 0f; else dx = 0f;
+                            a.transform.position += new Vector3(dx, 0f, dz);
+                            a.x0 += dx; a.x1 += dx; a.z0 += dz; a.z1 += dz;
+                        }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < dyn.Count; i++)
             {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's PlayerPrefs: kept in <persistentDataPath>/prefs.txt, one "key<TAB>type<TAB>value" line each, written on each change.
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -24,7 +23,7 @@ namespace UnityEngine
                         string[] p = line.Split('\t');
                         if (p.Length != 3) continue;
                         string key = Unescape(p[0]), v = Unescape(p[2]);
-                        prefs[key] = p[1] == "i" ? int.Parse(v) : p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                        prefs[key] = p[1] == "i" ? int.Parse(v) : (object)v;
                     }
                 return prefs;
             }
@@ -43,9 +42,8 @@ namespace UnityEngine
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, object> p in prefs)
             {
-                string type = p.Value is int ? "i" : p.Value is float ? "f" : "s";
-                string v = p.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : p.Value.ToString();
-                sb.Append(Escape(p.Key)).Append('\t').Append(type).Append('\t').Append(Escape(v)).Append('\n');
+                string type = p.Value is int ? "i" : "s";
+                sb.Append(Escape(p.Key)).Append('\t').Append(type).Append('\t').Append(Escape(p.Value.ToString())).Append('\n');
             }
             File.WriteAllText(FilePath, sb.ToString());
         }
@@ -75,17 +73,9 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Prefs.Remove(key)) Write();
-        }
 
         public static void DeleteAll()
         {

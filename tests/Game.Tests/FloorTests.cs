@@ -170,6 +170,8 @@ public class FloorTests : TestGame
         Type("click GameManager GuideOK");
         Block[][] b = Map.matrixBlock;
         Assert.False(b[19][21].isOpen);
+        // The hall's wall stands between the hero and the room, so the hero goes in by its door (18, 20).
+        Walk(0, -1, 4.4f);
         Walk(1, 0, 0.6f);
         Assert.True(b[19][21].isOpen && b[18][15].isView);
         Assert.False(b[18][12].isView || b[3][8].isView);
@@ -291,7 +293,7 @@ public class FloorTests : TestGame
     {
         PLayerController p = Play();
         UnityEngine.Random.seed = 1;
-        Room.CreateEnemy(Enemy.ENEMY_TYPE.WARRIOR, p.transform.position + Vector3.right * 4);
+        Room.CreateEnemy(Enemy.ENEMY_TYPE.WARRIOR, p.transform.position + Vector3.forward * 4);
         Host.Run(1);
         Assert.Equal((int)Character.State.FALL, p.anim.GetInteger("State"));
         Host.Run(2.5f);
