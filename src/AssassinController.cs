@@ -48,16 +48,6 @@ public class AssassinController : PLayerController
 	/// </summary>
 	public override void Skill2Active ()
 	{
-		EndIce();
-		ice = Instantiate(iceSkill, thisTransform.position, Quaternion.identity) as GameObject;
-		ice.GetComponent<IceSkill2Controller>().Init(data.GetDamage() * SkillData.GetDamge(SkillData.SKILL_TYPE.ASSASSIN_SKILL2));
-		Invoke("EndIce", 4f);
-	}
-
-	void EndIce ()
-	{
-		CancelInvoke("EndIce");
-		if(ice != null)
-			Destroy(ice);
+		Cast(ref ice, iceSkill, thisTransform.position, Quaternion.identity, 4f).GetComponent<IceSkill2Controller>().Init(data.GetDamage() * SkillData.GetDamge(SkillData.SKILL_TYPE.ASSASSIN_SKILL2));
 	}
 }

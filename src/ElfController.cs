@@ -45,16 +45,6 @@ public class ElfController : PLayerController
 	public override void Skill2Active ()
 	{
 		float damage = data.GetDamage() * SkillData.GetDamge(SkillData.SKILL_TYPE.ARCHER_SKILL2);
-		EndRain();
-		rain = Instantiate(arrowRain, thisTransform.position, Quaternion.identity) as GameObject;
-		rain.GetComponent<ArrowRain>().Init(damage, damage);
-		Invoke("EndRain", 3f);
-	}
-
-	void EndRain ()
-	{
-		CancelInvoke("EndRain");
-		if(rain != null)
-			Destroy(rain);
+		Cast(ref rain, arrowRain, thisTransform.position, Quaternion.identity, 3f).GetComponent<ArrowRain>().Init(damage, damage);
 	}
 }

@@ -35,17 +35,7 @@ public class MagicianController : PLayerController
 	/// </summary>
 	public override void Skill1Active ()
 	{
-		EndLighting();
-		lightingObj = Instantiate(lighting, thisTransform.position + modelTransform.forward * 3f, modelTransform.rotation) as GameObject;
-		lightingObj.GetComponent<MagicLighting>().controller = this;
-		Invoke("EndLighting", 2f);
-	}
-
-	void EndLighting ()
-	{
-		CancelInvoke("EndLighting");
-		if(lightingObj != null)
-			Destroy(lightingObj);
+		Cast(ref lightingObj, lighting, thisTransform.position + modelTransform.forward * 3f, modelTransform.rotation, 2f).GetComponent<MagicLighting>().controller = this;
 	}
 
 	/// <summary>
@@ -53,15 +43,6 @@ public class MagicianController : PLayerController
 	/// </summary>
 	public override void Skill2Active ()
 	{
-		EndStorm();
-		stormObj = Instantiate(storm, thisTransform.position, Quaternion.identity) as GameObject;
-		Invoke("EndStorm", 3f);
-	}
-
-	void EndStorm ()
-	{
-		CancelInvoke("EndStorm");
-		if(stormObj != null)
-			Destroy(stormObj);
+		Cast(ref stormObj, storm, thisTransform.position, Quaternion.identity, 3f);
 	}
 }

@@ -713,6 +713,18 @@ public class PLayerController : Character
 	}
 
 	/// <summary>
+	/// Makes a skill's object for the given seconds, taking the place of the one still out.
+	/// </summary>
+	protected GameObject Cast(ref GameObject current, GameObject prefab, Vector3 position, Quaternion rotation, float seconds)
+	{
+		if(current != null)
+			Destroy(current);
+		current = Instantiate(prefab, position, rotation) as GameObject;
+		Destroy(current, seconds);
+		return current;
+	}
+
+	/// <summary>
 	/// A melee blow on the enemies within attackRange in the half in front of the model.
 	/// </summary>
 	protected void HitInFront()
