@@ -27,7 +27,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> timed = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
-        internal static int assetDepth, defer;
+        internal static int assetDepth, defer, loadAfter;
         static bool dirty;
         static string load;
         static AsyncOperation loadOp;
@@ -47,6 +47,9 @@ namespace UnityEngine
         public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
         internal static Object Resource(string path) { Object o; return resources.TryGetValue(path, out o) ? o : null; }
 
+        /// True when the last frame loaded a scene, whose first frame has yet to run.
+        public static bool Loaded { get; private set; }
+
         public static void KeyDown(KeyCode k) { keys.Add(k); }
 
         public static void Send(GameObject go, string method, object arg = null) { go.SendMessage(method, arg); }
@@ -65,7 +68,7 @@ namespace UnityEngine
             for (int i = 0, n = (int)Math.Round(seconds / Frame); i < n; i++) Step();
         }
 
-        /// One frame: Start, Update, invokes, coroutines, animation, LateUpdate, physics, destroys, level load.
+        /// One frame: Start, Update, invokes, coroutines, animation, LateUpdate, physics, destroys, level load (its Awake).
         public static void Step()
         {
             Time.frameCount++;
@@ -95,16 +98,15 @@ namespace UnityEngine
             for (int i = 0; i < doomed.Count; i++) DestroyNow(doomed[i]);
             doomed.Clear();
             Compact();
-            if (load != null)
+            string l = Time.frameCount > loadAfter ? load : null;
+            if (l != null)
             {
-                string l = load;
                 AsyncOperation op = loadOp;
                 load = null;
                 loadOp = null;
                 LoadNow(l, op);
-                // The new scene starts before its first frame is shown.
-                RunStarts();
             }
+            Loaded = l != null;
             Input.down.Clear();
         }
 
@@ -126,17 +128,24 @@ namespace UnityEngine
             }
         }
 
-        /// Back to a blank start: every scene object destroyed, clocks, queues, logs and settings reset.
-        public static void Reset()
+        /// The game ends: every scene object is destroyed, as Unity does on quitting.
+        public static void Quit()
         {
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
             Compact();
+        }
+
+        /// Back to a blank start: every scene object destroyed, clocks, queues, logs and settings reset.
+        public static void Reset()
+        {
+            Quit();
             objects.Clear(); live.Clear(); starts.Clear(); pending.Clear(); doomed.Clear(); timed.Clear();
             invokes.Clear(); routines.Clear(); pairs.Clear(); colliders.Clear(); bodies.Clear(); cameras.Clear(); players.Clear();
             assetDepth = defer = 0;
             load = null;
             loadOp = null;
+            Loaded = false;
             keys.Clear();
             Input.down.Clear();
             Time.now = Time.deltaTime = 0;
@@ -396,10 +405,12 @@ namespace UnityEngine
             routines.RemoveAll(r => r.owner.destroyed);
         }
 
+        /// A load runs at the end of the frame; an async one at the end of the next.
         internal static void LoadLevel(string name, AsyncOperation op)
         {
             load = name;
             loadOp = op;
+            loadAfter = op == null ? Time.frameCount - 1 : Time.frameCount;
         }
 
         static void LoadNow(string name, AsyncOperation op)

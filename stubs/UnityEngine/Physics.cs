@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics: Rigidbody (velocity moves it), Collider, BoxCollider, solid push-out and trigger enter/exit on the x/z plane.
+// Stand-in for Unity's physics: Rigidbody (velocity moves it), Collider, BoxCollider, solid push-out and trigger enter/exit of turned boxes on the x/z plane.
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +19,8 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
         [NonSerialized] internal int seen;
-        [NonSerialized] internal float x0, x1, z0, z1;
+        // On the ground plane: the box's bounds, its centre, its local x axis and its half sizes.
+        [NonSerialized] internal float x0, x1, z0, z1, cx, cz, ax, az, hx, hz;
         [NonSerialized] internal Rigidbody body;
 
         /// The Rigidbody on this object or the nearest parent.
@@ -102,10 +103,13 @@ namespace UnityEngine
                 Vector3 p = c.transform.position, s = c.transform.lossyScale;
                 Quaternion q = c.transform.rotation;
                 Vector3 size = Vector3.Scale(c.Size, s), at = p + q * Vector3.Scale(c.Center, s);
-                // A box turned a quarter about y (to the nearest quarter) swaps its x and z extents.
-                bool turn = ((int)Math.Round(q.eulerAngles.y / 90f) & 1) == 1;
-                float hx = Math.Abs(turn ? size.z : size.x) / 2f, hz = Math.Abs(turn ? size.x : size.z) / 2f;
-                c.x0 = at.x - hx; c.x1 = at.x + hx; c.z0 = at.z - hz; c.z1 = at.z + hz;
+                Vector3 u = q * Vector3.right;
+                float n = (float)Math.Sqrt(u.x * u.x + u.z * u.z);
+                c.ax = n > 0f ? u.x / n : 1f; c.az = n > 0f ? u.z / n : 0f;
+                c.hx = Math.Abs(size.x) / 2f; c.hz = Math.Abs(size.z) / 2f;
+                c.cx = at.x; c.cz = at.z;
+                float ex = c.hx * Math.Abs(c.ax) + c.hz * Math.Abs(c.az), ez = c.hx * Math.Abs(c.az) + c.hz * Math.Abs(c.ax);
+                c.x0 = at.x - ex; c.x1 = at.x + ex; c.z0 = at.z - ez; c.z1 = at.z + ez;
                 c.body = c.attachedRigidbody;
                 (c.body != null ? dyn : stat).Add(c);
             }
@@ -120,7 +124,7 @@ namespace UnityEngine
                             float dx = l < r ? -l : r, dz = d < u ? -d : u;
                             if (Math.Abs(dx) < Math.Abs(dz)) dz = 0f; else dx = 0f;
                             a.transform.position += new Vector3(dx, 0f, dz);
-                            a.x0 += dx; a.x1 += dx; a.z0 += dz; a.z1 += dz;
+                            a.x0 += dx; a.x1 += dx; a.z0 += dz; a.z1 += dz; a.cx += dx; a.cz += dz;
                         }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < dyn.Count; i++)
@@ -150,7 +154,23 @@ namespace UnityEngine
             return false;
         }
 
-        static bool Overlap(Collider a, Collider b) { return a.x0 < b.x1 && b.x0 < a.x1 && a.z0 < b.z1 && b.z0 < a.z1; }
+        /// The two turned boxes overlap unless one of their four side directions parts them.
+        static bool Overlap(Collider a, Collider b)
+        {
+            if (a.x0 >= b.x1 || b.x0 >= a.x1 || a.z0 >= b.z1 || b.z0 >= a.z1) return false;
+            return !Apart(a, b, a.ax, a.az) && !Apart(a, b, -a.az, a.ax) && !Apart(a, b, b.ax, b.az) && !Apart(a, b, -b.az, b.ax);
+        }
+
+        static bool Apart(Collider a, Collider b, float x, float z)
+        {
+            return Math.Abs((b.cx - a.cx) * x + (b.cz - a.cz) * z) >= Reach(a, x, z) + Reach(b, x, z);
+        }
+
+        /// Half the box's width along the direction (x, z).
+        static float Reach(Collider c, float x, float z)
+        {
+            return c.hx * Math.Abs(c.ax * x + c.az * z) + c.hz * Math.Abs(-c.az * x + c.ax * z);
+        }
 
         static (Collider, Collider) Pair(Collider a, Collider b)
         {

@@ -108,4 +108,18 @@ public class HeroTests : TestGame
         Host.Run(7.5f);
         Assert.False(clone.gameObject.activeSelf);
     }
+
+    /// <summary>Issue 11: a turned box meets what lies in its real turn, not in the nearest quarter's.</summary>
+    [Fact]
+    public void A_slanted_lightning_hurts_the_enemy_in_front_and_not_one_beside_the_strip()
+    {
+        Quaternion turn = Quaternion.Euler(0, 120, 0);
+        Enemy front;
+        PLayerController hero = Floor(PlayerData.PLAYER_TYPE.WIZARD, turn * Vector3.forward * 0.9f, out front);
+        hero.transform.Find("Model").rotation = turn;
+        Enemy beside = Room.CreateEnemy(Enemy.ENEMY_TYPE.WARRIOR02, hero.transform.position + turn * new Vector3(1.6f, 0, 3));
+        float health = beside.GetData().health;
+        Assert.True(Lost(front, Skill(1), 0.6f) > 0);
+        Assert.Equal(health, beside.GetData().health);
+    }
 }

@@ -20,10 +20,10 @@ public class MenuTests : TestGame
     }
 
     [Theory]
-    [InlineData("vi_VN", "Vietnamese", 1)]
-    [InlineData("ja_JP.UTF-8", "Japanese", 0)]
-    [InlineData("en_US.UTF-8", "English", 0)]
-    public void SplashSetsLanguageAndStartsOnATapAfterThreeSeconds(string lang, string language, int font)
+    [InlineData("vi_VN", "Vietnamese", 1, "Chạm để bắt đầu")]
+    [InlineData("ja_JP.UTF-8", "Japanese", 0, "タップしてスタート")]
+    [InlineData("en_US.UTF-8", "English", 0, "Tap to start")]
+    public void SplashSetsLanguageAndStartsOnATapAfterThreeSeconds(string lang, string language, int font, string start)
     {
         string old = Environment.GetEnvironmentVariable("LANG");
         Environment.SetEnvironmentVariable("LANG", lang);
@@ -38,8 +38,11 @@ public class MenuTests : TestGame
         Assert.Equal(language, CustomLocalization.language);
         Assert.Same(Find("Splash").GetComponent<Splash>().fonts[font], Splash.font);
         Assert.StartsWith("[Splash]", Type("click Splash LoadLevel"));
-        Assert.Contains(CustomLocalization.Get("start"), Type("wait 3.1"));
-        Assert.StartsWith("[Menu1]", Type("click Splash LoadLevel"));
+        Assert.Contains(start, Type("wait 3.1"));
+        // The menu is shown after its first frame, which fills the stamina label.
+        string menu = Type("click Splash LoadLevel");
+        Assert.StartsWith("[Menu1]", menu);
+        Assert.Contains(PlayerData.STAMINA_MAX + "/" + PlayerData.STAMINA_MAX, menu);
     }
 
     [Fact]
@@ -67,8 +70,8 @@ public class MenuTests : TestGame
         Load("Menu1");
         Type("click MenuController OnPlayClick");
         LoadingController l = Find("LoadingController").GetComponent<LoadingController>();
-        string dots = "";
-        for (int i = 0; i < 5; i++)
+        string dots = l.loadingText.text + "|";
+        for (int i = 0; i < 4; i++)
         {
             Host.Send(l.gameObject, "LoadingDisplay");
             dots += l.loadingText.text + "|";
@@ -206,7 +209,7 @@ public class MenuTests : TestGame
         Type("click BoardController OnItemClick");
         Type("click btBuyMana OnBuy");
         Type("click MenuController OnPlayClick");
-        Assert.Equal(new[] { "screen Menu", "event Button/Buy MANA/1/0", "screen Start battle" }, GoogleAnalyticsV3.Logged);
+        Assert.Equal(new[] { "screen Splash", "screen Menu", "event Button/Buy MANA/1/0", "screen Start battle" }, GoogleAnalyticsV3.Logged);
     }
 
     // ---- the rules ----

@@ -1,5 +1,6 @@
 // The run around a floor: boss room, next floor, pause and game over, unlocks, save and resume, the
 // guide and the effect helpers, played through the start's scenes.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -214,6 +215,41 @@ public class RunTests : TestGame
         Type("click GameManager OnQuitClick");
         Assert.True(coin > 0);
         Assert.Equal(coin, PlayerPrefs.GetInt("Coin"));
+    }
+
+    /// <summary>
+    /// Issue 11: the start ends the game as Unity does, destroying the floor, so the hero saves the
+    /// coins he picked up (given here as the last line is typed).
+    /// </summary>
+    [Fact]
+    public void CoinsPickedUpBeforeABackgroundSave_AreKeptWhenTheProgramEnds()
+    {
+        System.Console.SetOut(TextWriter.Null);
+        System.Console.SetIn(new Typing(() => Hero.GetPlayerData().AddCoin(7), "wait 3.5", "click Splash LoadLevel",
+            "click MenuController OnPlayConfirm", "click MenuController OnStartBattle", "click MenuController OnPlayClick", "wait 1", "pause"));
+        Program.Main();
+        // What Continue in the next run reads.
+        Assert.Equal(7, PlayerPrefs.GetInt("Coin"));
+    }
+
+    /// <summary>Typed lines for the start; the action runs before the last one is read.</summary>
+    sealed class Typing : TextReader
+    {
+        readonly System.Action last;
+        readonly Queue<string> lines;
+
+        public Typing(System.Action last, params string[] lines)
+        {
+            this.last = last;
+            this.lines = new Queue<string>(lines);
+        }
+
+        public override string ReadLine()
+        {
+            if (lines.Count == 1)
+                last();
+            return lines.Count > 0 ? lines.Dequeue() : null;
+        }
     }
 
     [Fact]
