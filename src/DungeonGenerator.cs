@@ -76,9 +76,9 @@ public class DungeonGenerator : MonoBehaviour {
 				break;
 			}
 		}
-		// With an empty listHope, Random.Range(0, 0) returns 0 and indexing throws before the null
-		// check below is reached.
-		room = listHope [Random.Range (0, listHope.Count)];
+		// With no room that qualifies, room stays null and no prefab is placed.
+		if (listHope.Count > 0)
+			room = listHope [Random.Range (0, listHope.Count)];
 		listRoom.Remove(room);
 		if (room != null) {
 			// Zeroing the room's cells keeps the block pass and later lookups from treating this
@@ -151,7 +151,8 @@ public class DungeonGenerator : MonoBehaviour {
 				break;
 			}
 		}
-		room = listHope [Random.Range (0, listHope.Count)];
+		if (listHope.Count > 0)
+			room = listHope [Random.Range (0, listHope.Count)];
 		listRoom.Remove(room);
 		if (room != null) {
 			for (int i=room.left;i<room.right;i++) {

@@ -229,14 +229,14 @@ public class FaceBookManager : MonoBehaviour {
             scores.Add(entry);
 
             // Each image is requested once per id, but two callbacks for the same id could both
-            // arrive before the key exists.
+            // arrive before the key exists, so the later one replaces the first.
             if (!friendImages.ContainsKey(userId))
             {
                 LoadPictureAPI(Util.GetPictureURL(userId, 128, 128), (Texture pictureTexture) =>
                 {
                     if (pictureTexture != null)
                     {
-                        friendImages.Add(userId, pictureTexture);
+                        friendImages[userId] = pictureTexture;
                     }
                 });
             }
@@ -271,8 +271,8 @@ public class FaceBookManager : MonoBehaviour {
             if (result.Error != null)
             {
                 Util.LogError(result.Error);
-                // On error the callback is never invoked, so a caller waiting on it, such as the
-                // avatar retry, gets nothing.
+                // No texture on error, so a caller waiting on it, such as the avatar, can retry.
+                callback(null);
                 return;
             }
             string imageUrl = Util.DeserializePictureURLString(result.Text);

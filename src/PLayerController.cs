@@ -130,12 +130,15 @@ public class PLayerController : Character
 	{
 		base.EnterState ();
 
-		// Dash visuals and the faster animation only belong to IDLE, so every other state resets
-		// them.
+		// Dash visuals, the faster animation and the footstep loop only belong to IDLE, so every
+		// other state resets them.
 		if(state != State.IDLE)
 		{
 			dashEffect.SetActive(false);
 			anim.speed = 1f;
+			MasterAudio.StopAllOfSound("walk");
+			MasterAudio.StopAllOfSound("dash");
+			idleState = 0;
 		}
 
 		if(state != State.ATTACK)

@@ -249,6 +249,8 @@ public class PlayerData
             coin -= price;
             upgradeTime++;
             LoadData();
+            hpMax = healthPoint;
+            mpMax = manaPoint;
             PlayerPrefs.SetInt(type.ToString() + "Rank", upgradeTime);
             PlayerPrefs.SetInt("Coin", coin);
             PlayerPrefs.Save();
@@ -351,16 +353,16 @@ public class PlayerData
     public int GetDamage()
     {
         // Random.Range with floats has an inclusive top, so maxDamge + 1 widens the roll; the
-        // attack item bonus is added again on top of LoadData's.
-        return (int)(UnityEngine.Random.Range(minDamge + 0, maxDamge + 1) + attackItem * 2);
+        // attack item bonus is already in both bounds (LoadData, IncreaseDamge).
+        return (int)(UnityEngine.Random.Range(minDamge + 0, maxDamge + 1));
     }
     public int GetMinDamage()
     {
-        return (int)(minDamge + attackItem * 2);
+        return (int)(minDamge);
     }
     public int GetMaxDamage()
     {
-        return (int)(maxDamge + attackItem * 2);
+        return (int)(maxDamge);
     }
     public void LevelUp()
     {

@@ -179,6 +179,8 @@ public class ShadowClone : MonoBehaviour {
         }
         else
         {
+            // The walk back to the anchor ends once a target is held.
+            rigidbody.velocity = Vector3.zero;
             // Drops targets that are dead or were despawned back into the pool.
             if (target.IsDead() || !target.gameObject.activeInHierarchy)
             {

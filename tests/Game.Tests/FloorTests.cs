@@ -37,6 +37,19 @@ public class FloorTests : TestGame
         }
     }
 
+    /// <summary>Issue 15 finds 2 and 7: seed 111 leaves no room for the boss room, and seed 1120 has no road 50 units
+    /// from the gate (the hero's placement never ended).</summary>
+    [Theory]
+    [InlineData(111)]
+    [InlineData(1120)]
+    public void A_floor_without_a_boss_room_or_a_far_road_still_starts_the_hero_on_a_road(int seed)
+    {
+        PLayerController hero = Play(seed);
+        Vector3 p = hero.transform.position;
+        Assert.Equal("road", Map.matrixBlock[(int)(p.x / 5)][(int)(-p.z / 5)].tag);
+        Assert.Equal(seed == 111, Map.bossRoom == null);
+    }
+
     /// <summary>Seeds whose floors split in two before the fallback hall was mended (issue 6: 4, 5).</summary>
     [Theory]
     [InlineData(812)]
@@ -249,6 +262,12 @@ public class FloorTests : TestGame
         Type("release btSpeedUp");
         Host.Run(21);
         Assert.Null(Find("StaminaDash"));
+        // Issue 15 find 9: an attack stops the footsteps.
+        Type("stick 0 1");
+        Host.Run(0.5f);
+        Assert.Contains("walk", MasterAudio.Playing);
+        Type("click Player OnNormalAttackClick");
+        Assert.DoesNotContain("walk", MasterAudio.Playing);
     }
 
     [Fact]
@@ -406,6 +425,8 @@ public class FloorTests : TestGame
         Host.Run(2);
         Assert.True(waiting.activeSelf);
         Assert.Equal("1", Find("AttackItem").GetComponent<UILabel>().text);
+        // Issue 15 finds 4 and 16: a strength item adds 2 to the knight's 9 to 11, once.
+        Assert.Equal(new[] { 11, 13 }, new[] { p.GetPlayerData().GetMinDamage(), p.GetPlayerData().GetMaxDamage() });
         Assert.Equal("1", Find("ShieldItem").GetComponent<UILabel>().text);
         p.GetHit(50);
         Type("click btHealth OnUse");
