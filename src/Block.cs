@@ -41,7 +41,7 @@ public class Block : MonoBehaviour
 		public int blockWeight;
 		private int enemyCount;
 		private int enemyCountMax;
-		private int enemyCountMax1;
+		private int enemyCountTotal;
 		private bool isSpawn;
 
 		public bool isOpen = false;
@@ -222,16 +222,16 @@ public class Block : MonoBehaviour
 				g.transform.parent = transform;
 				g.transform.localPosition = Vector3.zero;
 				g.transform.localEulerAngles = Vector3.up * (90 * UnityEngine.Random.Range (0, 4));
-				Color a2 = spr.color;
+				Color clr = spr.color;
 				if (type == BLOCK_TYPE.ROOM) {
-						a2 = Color.blue;
+						clr = Color.blue;
 				} else if (tag == "door") {
-						a2 = Color.green;
+						clr = Color.green;
 				}
 				// Rooms are tinted blue and doors green. Every marker starts fully transparent
 				// until SetVisibleMap2 raises it to 0.4.
-				a2.a = 0;
-				spr.color = a2;
+				clr.a = 0;
+				spr.color = clr;
 		}
 
 		/// <summary>
@@ -313,13 +313,13 @@ public class Block : MonoBehaviour
 
 		/// <summary>
 		/// Neighbours with the same matrix value, or with value 2, count as connected. Other
-		/// positive neighbours are collected apart in _result1.
+		/// positive neighbours are collected apart in _otherSides.
 		/// </summary>
 		public int GetWeightRoad ()
 	{
 				int[][] matrix = DungeonGenerator.instance.matrix;
 				int _result = 0;
-				int _result1 = 0;
+				int _otherSides = 0;
 				int _index = matrix [x] [y];
 				Point manySideCorner = null;
 				//LEFT
@@ -327,7 +327,7 @@ public class Block : MonoBehaviour
 						if (matrix [x - 1] [y] == _index || matrix [x - 1] [y] == 2) {
 								_result += (int)BLOCK_DIRECTION.LEFT;
 						} else if (matrix [x - 1] [y] > 0) {
-								_result1 += (int)BLOCK_DIRECTION.LEFT;
+								_otherSides += (int)BLOCK_DIRECTION.LEFT;
 								manySideCorner = new Point (x - 1, y);
 						}
 				}
@@ -336,7 +336,7 @@ public class Block : MonoBehaviour
 						if (matrix [x + 1] [y] == _index || matrix [x + 1] [y] == 2) {
 								_result += (int)BLOCK_DIRECTION.RIGHT;
 						} else if (matrix [x + 1] [y] > 0) {
-								_result1 += (int)BLOCK_DIRECTION.RIGHT;
+								_otherSides += (int)BLOCK_DIRECTION.RIGHT;
 								manySideCorner = new Point (x + 1, y);
 						}
 				}
@@ -344,7 +344,7 @@ public class Block : MonoBehaviour
 						if (matrix [x] [y + 1] == _index || matrix [x] [y + 1] == 2) {
 								_result += (int)BLOCK_DIRECTION.DOWN;
 						} else if (matrix [x] [y + 1] > 0) {
-								_result1 += (int)BLOCK_DIRECTION.DOWN;
+								_otherSides += (int)BLOCK_DIRECTION.DOWN;
 								manySideCorner = new Point (x, y + 1);
 						}
 				}
@@ -353,7 +353,7 @@ public class Block : MonoBehaviour
 						if (matrix [x] [y - 1] == _index || matrix [x] [y - 1] == 2) {
 								_result += (int)BLOCK_DIRECTION.UP;
 						} else if (matrix [x] [y - 1] > 0) {
-								_result1 += (int)BLOCK_DIRECTION.UP;
+								_otherSides += (int)BLOCK_DIRECTION.UP;
 								manySideCorner = new Point (x, y - 1);
 						}
 				}
@@ -366,7 +366,7 @@ public class Block : MonoBehaviour
 				case (int)BLOCK_DIRECTION.DOWN:
 				case (int)BLOCK_DIRECTION.LEFT:
 				case (int)BLOCK_DIRECTION.RIGHT:
-						_result += _result1;
+						_result += _otherSides;
 						if (manySideCorner != null && matrix [manySideCorner.x] [manySideCorner.y] != 1) {
 								matrix [manySideCorner.x] [manySideCorner.y] = 2;
 						}
@@ -435,7 +435,7 @@ public class Block : MonoBehaviour
 						blockGates.Add (_blockGate);
 						_blockGate.GetComponent<BlockGate> ().Active ();
 				}
-				CharacterUI.instance.SetEnemy (enemyCountMax.ToString () + "/" + enemyCountMax1.ToString ());
+				CharacterUI.instance.SetEnemy (enemyCountMax.ToString () + "/" + enemyCountTotal.ToString ());
 				isSpawn = true;
 		}
 
@@ -493,8 +493,8 @@ public class Block : MonoBehaviour
 				int index;
 				// The density grows 0.05 per floor and is capped at 2. For example floor 4 gives
 				// 0.7, so a room with GetSpace 20 gets 14 enemies.
-				float num = 0.5f + 0.05f * GameManager.floor;
-				num = Mathf.Min (2, num);
+				float density = 0.5f + 0.05f * GameManager.floor;
+				density = Mathf.Min (2, density);
 				switch (GameManager.floor) {
 				case 1:
 						floor = floor1;
@@ -529,10 +529,10 @@ public class Block : MonoBehaviour
 						break;
 				}
 				// enemyCount is how many are still to spawn. enemyCountMax is the total minus
-				// kills, and enemyCountMax1 is the total.
-				enemyCount = (int)(room.GetSpace () * num);
+				// kills, and enemyCountTotal is the total.
+				enemyCount = (int)(room.GetSpace () * density);
 				enemyCountMax = enemyCount;
-				enemyCountMax1 = enemyCountMax;
+				enemyCountTotal = enemyCountMax;
 				// Each wave spawns at most 6 enemies.
 				int length = Mathf.Min (enemyCount, 6);
 				for (int i = 0; i < length; i++) {
@@ -556,7 +556,7 @@ public class Block : MonoBehaviour
 										i--;
 										enemyCountMax--;
 										if (isSpawn) {
-												CharacterUI.instance.SetEnemy (enemyCountMax.ToString () + "/" + enemyCountMax1.ToString ());
+												CharacterUI.instance.SetEnemy (enemyCountMax.ToString () + "/" + enemyCountTotal.ToString ());
 										}
 								}
 						}

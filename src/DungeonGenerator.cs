@@ -91,7 +91,7 @@ public class DungeonGenerator : MonoBehaviour {
 			Point p = room.listDoor[0];
 			Block door = Block.GetDoorAtPoint (p);
 			GameObject newRoom = Instantiate (prefab) as GameObject;
-			newRoom.transform.eulerAngles = Vector3.up * (float)room.direction;
+			newRoom.transform.eulerAngles = Vector3.up * room.direction;
 			// Ten units along the rotated forward axis puts the prefab beyond the door block.
 			newRoom.transform.position = Block.GetPosition(door.x, door.y) + newRoom.transform.forward * 10f;
 			// gateIndex shifts the room by 5 units along one world axis, and the direction picks
@@ -163,7 +163,7 @@ public class DungeonGenerator : MonoBehaviour {
 			Point p = room.listDoor[0];
 			Block door = Block.GetDoorAtPoint (p);
 			GameObject newRoom = Instantiate (prefab) as GameObject;
-			newRoom.transform.eulerAngles = Vector3.up * (float)room.direction;
+			newRoom.transform.eulerAngles = Vector3.up * room.direction;
 			newRoom.transform.position = Block.GetPosition(door.x, door.y) + newRoom.transform.forward * 10f;
 			if(room.gateIndex == 1) {
 				newRoom.transform.position += Vector3.back * 5f;
@@ -209,9 +209,9 @@ public class DungeonGenerator : MonoBehaviour {
 		Leaf root = new Leaf (0, 0, MAX_SIZE, MAX_SIZE);
 		leafList.Add (root);
 		
-		bool flag = true;
-		while (flag) {
-			flag = false;
+		bool didSplit = true;
+		while (didSplit) {
+			didSplit = false;
 			for (int i = 0; i < leafList.Count; i++) {
 				Leaf leaf = leafList[i];
 				if(leaf.leftChild == null && leaf.rightChild == null) {
@@ -223,7 +223,7 @@ public class DungeonGenerator : MonoBehaviour {
 							leafList.Add(leaf.rightChild);
 							// Any successful split forces another pass, because the children were
 							// appended to the list being scanned.
-							flag = true;
+							didSplit = true;
 						}
 					}
 				}

@@ -56,7 +56,6 @@ public class EnemyDataSave
     /// </summary>
     public EnemyData ToEnemyData()
     {
-        EnemyData datax = new EnemyData(health, healthMax, name, position.ToVector3(), rotation.ToVector3());
-        return datax;
+        return new EnemyData(health, healthMax, name, position.ToVector3(), rotation.ToVector3());
     }
 }

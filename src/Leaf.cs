@@ -20,7 +20,7 @@ public class Leaf
     private static int roadId=10;
     SPLIT_DIRECTION direct;
     Point splitPoint;
-    private static int roomcount;
+    private static int skippedRoomCount;
     public Leaf(int X, int Y, int Width, int Height)
     {
         x = X;
@@ -32,7 +32,7 @@ public class Leaf
     public static void Init()
     {
         roadId = 10;
-        roomcount = 0;
+        skippedRoomCount = 0;
     }
     public bool split()
     {
@@ -96,7 +96,7 @@ public class Leaf
         {
             float random = Random.Range(1, 1000);
             //Create room
-            if (random< 850||roomcount>=3)
+            if (random< 850||skippedRoomCount>=3)
             {
                 Point roomSize = new Point(Random.Range(2, width - 1), Random.Range(2, height - 1));
                 // A one-cell margin is kept inside the leaf on every side. This needs a leaf wider
@@ -106,7 +106,7 @@ public class Leaf
             }
             else
             {
-                roomcount++;
+                skippedRoomCount++;
             }
         }
     }
@@ -157,7 +157,7 @@ public class Leaf
                         break;
                     }
                 }
-                for (int i = midPoint.x; i < 25; i++)
+                for (int i = midPoint.x; i < DungeonGenerator.MAX_SIZE; i++)
                 {
                     if (matrix[i][midPoint.y] > 0)
                     {
@@ -184,7 +184,7 @@ public class Leaf
                             break;
                         }
                     }
-                    for (int i = splitPoint.x; i < 25; i++)
+                    for (int i = splitPoint.x; i < DungeonGenerator.MAX_SIZE; i++)
                     {
                         if (matrix[i][rightPos] > 0)
                         {
@@ -213,7 +213,7 @@ public class Leaf
                         break;
                     }
                 }
-                for (int i = midPoint.y; i < 25; i++)
+                for (int i = midPoint.y; i < DungeonGenerator.MAX_SIZE; i++)
                 {
                     if (matrix[midPoint.x][i] > 0)
                     {
@@ -237,7 +237,7 @@ public class Leaf
                             break;
                         }
                     }
-                    for (int i = splitPoint.y; i < 25; i++)
+                    for (int i = splitPoint.y; i < DungeonGenerator.MAX_SIZE; i++)
                     {
                         if (matrix[rightPos][i] > 0)
                         {

@@ -28,8 +28,6 @@ public class MapGenerate : MonoBehaviour
 
         if (saveData != null)
         {
-            Transform prs = transform;
-
             for (int i = 0; i < saveData.listBlock.Length; i++)
             {
                 // Null entries in the saved block array are skipped, so gaps in the list never
@@ -40,7 +38,7 @@ public class MapGenerate : MonoBehaviour
 
                     // Blocks are parented under this object so the whole map shares one root
                     // transform.
-                    go.transform.parent = prs;
+                    go.transform.parent = transform;
                     go.GetComponent<Block>().Init(saveData.listBlock[i]);
 
                 }
@@ -70,11 +68,11 @@ public class MapGenerate : MonoBehaviour
 
             if (saveData.gate != null)
             {
-                GameObject trd = Instantiate(DungeonGenerator.instance.gatePrefab) as GameObject;
-                trd.transform.position = saveData.gate.position.ToVector3();
-                trd.transform.eulerAngles = saveData.gate.rotation.ToVector3();
-                DungeonGenerator.instance.gate = trd;
-                trd.GetComponent<Room>().indexGate = saveData.gate.index;
+                GameObject gate = Instantiate(DungeonGenerator.instance.gatePrefab) as GameObject;
+                gate.transform.position = saveData.gate.position.ToVector3();
+                gate.transform.eulerAngles = saveData.gate.rotation.ToVector3();
+                DungeonGenerator.instance.gate = gate;
+                gate.GetComponent<Room>().indexGate = saveData.gate.index;
             }
 
 

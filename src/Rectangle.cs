@@ -28,8 +28,7 @@ public class Rectangle  {
         DungeonGenerator.instance.listRoom.Add(this);
         // Range(0,1000) returns 0 to 999, so values below 400 give a 40% chance that the room is
         // closed.
-        int isClose=UnityEngine.Random.Range(0,1000);
-        isCloseRoom=isClose<400;
+        isCloseRoom=UnityEngine.Random.Range(0,1000)<400;
     }
     /// <summary>
     /// When isCreate is false the rectangle is only geometry: it is neither registered nor added to
@@ -49,8 +48,7 @@ public class Rectangle  {
         {
             DungeonGenerator.instance.AddNode(this,1);
             DungeonGenerator.instance.listRoom.Add(this);
-            int isClose=UnityEngine.Random.Range(0,1000);
-            isCloseRoom=isClose<400;
+            isCloseRoom=UnityEngine.Random.Range(0,1000)<400;
         }
     }
     /// <summary>
@@ -190,17 +188,17 @@ public class Rectangle  {
                 case 90:
                     for (int x = right; x < right + 2; x++)
                     {
-						if (x < 25 && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (x < DungeonGenerator.MAX_SIZE && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     for (int y = top - 1; y > top - 3; y--)
                     {
-						if (y < 25 && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (y < DungeonGenerator.MAX_SIZE && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     for (int y = bottom; y < bottom + 2; y++)
                     {
-						if (y < 25 && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (y < DungeonGenerator.MAX_SIZE && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     break;
@@ -208,51 +206,51 @@ public class Rectangle  {
                 case -90:
                     for (int x = left - 1; x > left - 3; x--)
                     {
-						if (x < 25 && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (x < DungeonGenerator.MAX_SIZE && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     for (int y = top - 1; y > top - 3; y--)
                     {
-						if (y < 25 && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (y < DungeonGenerator.MAX_SIZE && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     for (int y = bottom; y < bottom + 2; y++)
                     {
-						if (y < 25 && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (y < DungeonGenerator.MAX_SIZE && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     break;
                 case 0:
                     for (int x = right; x < right + 2; x++)
                     {
-						if (x < 25 && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (x < DungeonGenerator.MAX_SIZE && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     for (int x = left - 1; x > left - 3; x--)
                     {
-						if (x < 25 && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (x < DungeonGenerator.MAX_SIZE && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     for (int y = top - 1; y > top - 3; y--)
                     {
-						if (y < 25 && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (y < DungeonGenerator.MAX_SIZE && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     break;
                 case 180:
                     for (int x = right; x < right + 2; x++)
                     {
-						if (x < 25 && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (x < DungeonGenerator.MAX_SIZE && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     for (int x = left - 1; x > left - 3; x--)
                     {
-						if (x < 25 && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (x < DungeonGenerator.MAX_SIZE && x > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     for (int y = bottom; y < bottom + 2; y++)
                     {
-						if (y < 25 && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
+						if (y < DungeonGenerator.MAX_SIZE && y > 0 && DungeonGenerator.instance.matrix[x][y] != 0)
                             return false;
                     }
                     break;
