@@ -189,7 +189,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void CheckUnLock()
     {
-        if (floor >= 5)
+        if (floor >= PlayerData.ARCHER_UNLOCK)
         {
             int un = PlayerPrefs.GetInt(PlayerData.PLAYER_TYPE.ARCHER + "Unlock", 0);
             if (un == 0)
@@ -199,7 +199,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        if (floor >= 15)
+        if (floor >= PlayerData.MAGIC_UNLOCK)
         {
             int un = PlayerPrefs.GetInt(PlayerData.PLAYER_TYPE.WIZARD + "Unlock", 0);
             if (un == 0)
@@ -209,7 +209,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        if (floor >= 30)
+        if (floor >= PlayerData.ASSASSIN_UNLOCK)
         {
             int un = PlayerPrefs.GetInt(PlayerData.PLAYER_TYPE.ASSASSIN + "Unlock", 0);
             if (un == 0)
@@ -247,7 +247,7 @@ public class GameManager : MonoBehaviour
     private List<Room> FindAllRoom(Vector3 sourcePos, float range)
     {
         Room[] allRoom = FindObjectsOfType<Room>();
-        List<Room> t = new List<Room>();
+        List<Room> rooms = new List<Room>();
         for (int i = 0; i < allRoom.Length; i++)
         {
             // Only corridor and corner blocks are kept, and only those at least range away; the
@@ -255,9 +255,9 @@ public class GameManager : MonoBehaviour
             if (allRoom[i].type == Room.ROOM_TYPE.ROOM1 || allRoom[i].type == Room.ROOM_TYPE.ROOM2 || allRoom[i].type == Room.ROOM_TYPE.ROOMBOSS || allRoom[i].type == Room.ROOM_TYPE.NONE || allRoom[i].type == Room.ROOM_TYPE.COURNER3)
                 continue;
             if (Vector3.Distance(sourcePos, allRoom[i].transform.position) >= range)
-                t.Add(allRoom[i]);
+                rooms.Add(allRoom[i]);
         }
-        return t;
+        return rooms;
     }
 
     /// <summary>
@@ -415,26 +415,26 @@ public class GameManager : MonoBehaviour
 
     public List<Character> FindAllEnemy(Vector3 sourcePos, float range)
     {
-        List<Character> t = new List<Character>();
+        List<Character> found = new List<Character>();
         for (int i = 0; i < enemiesList.Count; i++)
         {
             // Distance is measured to the enemy's edge, so big enemies are found sooner; treasure
             // chests count as targets with a fixed 0.3 radius.
             if (Vector3.Distance(sourcePos, enemiesList[i].GetTransform().position) - enemiesList[i].GetSizeRadius() < range)
             {
-                t.Add(enemiesList[i]);
+                found.Add(enemiesList[i]);
             }
         }
 
-        TresureController[] tes = FindObjectsOfType<TresureController>();
-        for (int i = 0; i < tes.Length; i++)
+        TresureController[] chests = FindObjectsOfType<TresureController>();
+        for (int i = 0; i < chests.Length; i++)
         {
-            if (Vector3.Distance(sourcePos, tes[i].GetTransform().position) - 0.3f < range)
+            if (Vector3.Distance(sourcePos, chests[i].GetTransform().position) - 0.3f < range)
             {
-                t.Add(tes[i]);
+                found.Add(chests[i]);
             }
         }
-        return t;
+        return found;
     }
 
     public Character FindClosestEnemy(Vector3 sourcePos, float range)
@@ -442,27 +442,27 @@ public class GameManager : MonoBehaviour
         // Starting min at range means nothing at range or beyond is picked; if nothing is closer,
         // the result is null.
         float min = range;
-        Character rs = null;
+        Character closest = null;
         for (int i = 0; i < enemiesList.Count; i++)
         {
-            float rang = Vector3.Distance(sourcePos, enemiesList[i].GetTransform().position) - enemiesList[i].GetSizeRadius();
-            if (rang < min)
+            float distance = Vector3.Distance(sourcePos, enemiesList[i].GetTransform().position) - enemiesList[i].GetSizeRadius();
+            if (distance < min)
             {
-                min = rang;
-                rs = enemiesList[i];
+                min = distance;
+                closest = enemiesList[i];
             }
         }
-        TresureController[] tes = FindObjectsOfType<TresureController>();
-        for (int i = 0; i < tes.Length; i++)
+        TresureController[] chests = FindObjectsOfType<TresureController>();
+        for (int i = 0; i < chests.Length; i++)
         {
-            float rang = Vector3.Distance(sourcePos, tes[i].GetTransform().position) - 0.3f;
-            if (rang < min)
+            float distance = Vector3.Distance(sourcePos, chests[i].GetTransform().position) - 0.3f;
+            if (distance < min)
             {
-                min = rang;
-                rs = tes[i];
+                min = distance;
+                closest = chests[i];
             }
         }
-        return rs;
+        return closest;
     }
 
     /// <summary>

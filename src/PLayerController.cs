@@ -686,8 +686,8 @@ public class PLayerController : Character
 	public bool IsCritical()
 	{
 		// Random.Range(0,100) gives 0..99, so a critical value of N means an N% chance.
-		int critical = Random.Range(0, 100);
-		if(critical < data.GetCritical())
+		int roll = Random.Range(0, 100);
+		if(roll < data.GetCritical())
 		{
 			return true;
 		}

@@ -57,8 +57,7 @@ public class PlayerData
 
     public static PLAYER_TYPE GetSelectedType()
     {
-        int type = PlayerPrefs.GetInt("ChosenType", 0);
-        return (PLAYER_TYPE)type;
+        return (PLAYER_TYPE)PlayerPrefs.GetInt("ChosenType", 0);
     }
     public PlayerData(PLAYER_TYPE pType)
     {
@@ -516,7 +515,7 @@ public class PlayerData
     /// </summary>
     public int GetRestTime()
     {
-        int resultStamina = 0;
+        int restSeconds = 0;
         if (stamina >= STAMINA_MAX)
         {
             return 0;
@@ -527,8 +526,8 @@ public class PlayerData
         {
             // Whole cooldowns recover one point each; at 3000 seconds, 2 points come back and 600
             // seconds carry over.
-            int recoverTime = (int)(changeTime.TotalSeconds / STAMINA_COOLDOWN);
-            stamina += recoverTime;
+            int recovered = (int)(changeTime.TotalSeconds / STAMINA_COOLDOWN);
+            stamina += recovered;
             if (stamina >= STAMINA_MAX)
             {
                 stamina = STAMINA_MAX;
@@ -538,10 +537,10 @@ public class PlayerData
                 double rest = changeTime.TotalSeconds % STAMINA_COOLDOWN;
                 // Moves the timestamp back by the leftover so partial progress toward the next
                 // point is kept.
-                DateTime now = DateTime.Now.AddSeconds(-rest);
-                staminaTime = String.Format("{0:" + formatString + "}", now);
+                DateTime newStaminaTime = DateTime.Now.AddSeconds(-rest);
+                staminaTime = String.Format("{0:" + formatString + "}", newStaminaTime);
                 PlayerPrefs.SetString(type + "Time", staminaTime);
-                resultStamina = (int)rest;
+                restSeconds = (int)rest;
             }
             PlayerPrefs.SetInt(type + "Stamina", stamina);
             PlayerPrefs.Save();
@@ -550,7 +549,7 @@ public class PlayerData
         {
             return (int)changeTime.TotalSeconds;
         }
-        return resultStamina;
+        return restSeconds;
     }
 
     public void AddEnergy(float pRaise)

@@ -259,12 +259,12 @@ public class SkillData {
 
 		// Cost grows 20% per level, compounding in float and truncated at the end: level 0 costs
 		// 500, level 1 600, level 2 720.
-		float n = 500;
+		float cost = 500;
 		for(int i = 0; i < rate; i++)
 		{
-			n += n * 0.2f;
+			cost += cost * 0.2f;
 		}
-		upgradeCost = (int)n;
+		upgradeCost = (int)cost;
 	}
 
 	/// <summary>
