@@ -11,13 +11,12 @@ public class Bullet : MonoBehaviour {
     protected bool isActive;
     protected float speed;
 
-    public virtual void Init(float damgeMi, float damageMa, float speed, Vector3 direction)
+    public virtual void Init(float damgeMi, float damageMa, float speed, Vector3 targetPoint)
     {
         damageMin = damgeMi;
         damageMax = damageMa;
         this.speed = speed;
-        // LookAt takes a world position, so direction is treated as a point to aim at.
-        transform.LookAt(direction);
+        transform.LookAt(targetPoint);
         rigidbody.velocity = Vector3.zero;
     }
 

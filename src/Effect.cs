@@ -8,22 +8,22 @@ public class Effect : MonoBehaviour {
     void Start()
     {
         fireEffect.transform.parent.gameObject.SetActive(false);
-        effect = (ParticleSystem)fireEffect.particleSystem;
+        effect = fireEffect.particleSystem;
     }
 
     void Skill()
     {
-        int skill = PlayerPrefs.GetInt(SkillData.SKILL_TYPE.KNIGHT_SKILL2.ToString());
+        int level = PlayerPrefs.GetInt(SkillData.SKILL_TYPE.KNIGHT_SKILL2.ToString());
         // Rank 20 and up also raises the fire's emission rate to 50 and start speed to 5; ranks 10
         // to 19 only turn the fire on and keep the prefab's particle settings.
-        if (skill >= 20)
+        if (level >= 20)
         {
             fireEffect.SetActive(true);
             fireEffect.transform.parent.gameObject.SetActive(true);
             effect.emissionRate = 50;
             effect.startSpeed = 5;
         }
-        else if (skill >= 10)
+        else if (level >= 10)
         {
             fireEffect.SetActive(true);
             fireEffect.transform.parent.gameObject.SetActive(true);

@@ -41,14 +41,12 @@ public class SkeArcher : Enemy
     public override void AttackActive ()
     {
         DeactiveArrow ();
-        // The local bullet shadows the inherited bullet field, which only toggles the held arrow
-        // model.
-        Transform bullet = PoolManager.Pools ["GamePool"].Spawn ("Arrow", slashPoint.position, Quaternion.identity);
+        Transform arrow = PoolManager.Pools ["GamePool"].Spawn ("Arrow", slashPoint.position, Quaternion.identity);
         Vector3 targetPoint = slashPoint.position + thisTransform.forward;
         // Flattening the target to launch height keeps the arrow flying horizontally even if the
         // body is tilted.
         targetPoint.y = slashPoint.position.y;
-        bullet.GetComponent<Bullet> ().Init (damage, damage, 10, targetPoint);
+        arrow.GetComponent<Bullet> ().Init (damage, damage, 10, targetPoint);
     }
 	
     protected override void EnterState ()

@@ -73,10 +73,10 @@ public class SkeArcher01 : Enemy
   public override void AttackActive ()
   {
     DeactiveArrow ();
-    Transform bullet = PoolManager.Pools ["GamePool"].Spawn ("Arrow", slashPoint.position, Quaternion.identity);
+    Transform arrow = PoolManager.Pools ["GamePool"].Spawn ("Arrow", slashPoint.position, Quaternion.identity);
     // Aims along slashPoint's own forward, so the arrow can climb or dip if slashPoint is tilted.
     Vector3 targetPoint = slashPoint.position + slashPoint.forward;
-    bullet.GetComponent<Bullet> ().Init (damage, damage, 10, targetPoint);
+    arrow.GetComponent<Bullet> ().Init (damage, damage, 10, targetPoint);
   }
 
   protected override void EnterState ()

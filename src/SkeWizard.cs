@@ -44,7 +44,7 @@ public class SkeWizard : Enemy
 			bullet.GetComponent<Bullet> ().Init (damage, damage, 10, slashPoint.position + direction);
 			direction = Quaternion.AngleAxis(-10, Vector3.up) * slashPoint.forward;
 			bullet = PoolManager.Pools ["GamePool"].Spawn ("MageBullet", slashPoint.position, slashPoint.rotation);
-			bullet.GetComponent<Bullet> ().Init (damage, damage, 10, slashPoint.position + direction);;
+			bullet.GetComponent<Bullet> ().Init (damage, damage, 10, slashPoint.position + direction);
 		}
 		else if(GameManager.floor<20)
 		{
@@ -69,7 +69,7 @@ public class SkeWizard : Enemy
 			// included.
 			Vector3 direction = Quaternion.AngleAxis(-20, Vector3.up) * slashPoint.forward;
 			Transform bullet = PoolManager.Pools ["GamePool"].Spawn ("MageBullet", slashPoint.position, slashPoint.rotation);
-			bullet.GetComponent<Bullet> ().Init (damage, damage, 10, slashPoint.position + direction);;
+			bullet.GetComponent<Bullet> ().Init (damage, damage, 10, slashPoint.position + direction);
 			direction = Quaternion.AngleAxis(-10, Vector3.up) * slashPoint.forward;
 			bullet = PoolManager.Pools ["GamePool"].Spawn ("MageBullet", slashPoint.position, slashPoint.rotation);
 			bullet.GetComponent<Bullet> ().Init (damage, damage, 10, slashPoint.position + direction);

@@ -24,9 +24,9 @@ public class ZomebieEff : MonoBehaviour
                 float x = transform.position.x + Random.value * 2 - 1;
                 float z = transform.position.z + Random.value * 2 - 1;
                 float orientation = transform.rotation.y +  Random.value * 360 - 180;
-                Transform temp = PoolManager.Pools["Effect"].Spawn("zombieArmBase");
-                temp.position = new Vector3(x, 0.1f, z);
-                temp.Rotate(new Vector3(0, orientation, 0));
+                Transform arm = PoolManager.Pools["Effect"].Spawn("zombieArmBase");
+                arm.position = new Vector3(x, 0.1f, z);
+                arm.Rotate(new Vector3(0, orientation, 0));
             }
 
             // For 3 s after that, checks every 0.5 s and hits the player within 1 unit for floor ×
