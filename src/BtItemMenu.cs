@@ -17,8 +17,7 @@ public class BtItemMenu : MonoBehaviour {
 	{
 		data = new ItemData(index);
 		price.text = data.GetPrice().ToString("n0");
-		// The "/5" cap is hard-coded here and in OnBuy, so both must change with the item limit.
-		currentCount.text = CustomLocalization.Get("owned") +" " + data.Count() + "/" + 5;
+		currentCount.text = CustomLocalization.Get("owned") +" " + data.Count() + "/" + ItemData.MAX_BOUGHT;
 	}
 
 	public void OnBuy()
@@ -28,7 +27,7 @@ public class BtItemMenu : MonoBehaviour {
 			effect.SetActive(true);
 			GameManager.ActiveParticle(effect.particleSystem);
 			price.text = data.GetPrice().ToString("n0");
-			currentCount.text = CustomLocalization.Get("owned") +" " + data.Count() + "/" + 5;
+			currentCount.text = CustomLocalization.Get("owned") +" " + data.Count() + "/" + ItemData.MAX_BOUGHT;
 
 		}
 		else

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// In-battle skill button; cooldown holds the Time.time of the last successful cast.
+/// In-battle skill button.
 /// </summary>
 public class BtSkill : MonoBehaviour {
 
@@ -10,7 +10,7 @@ public class BtSkill : MonoBehaviour {
 	public UISprite icon;
 	public UISprite cooldownImg;
 	private bool isDisable = false;
-	private float cooldown = 0;
+	private float lastCastTime = 0;
 
 	public void Init(SkillData pData)
 	{
@@ -23,9 +23,9 @@ public class BtSkill : MonoBehaviour {
 	{
 		// Remaining seconds; for example, 3 seconds after a 10 s skill is cast this is 7 and the
 		// fill is 0.7.
-		float cooldownNumber = cooldown - Time.time + data.cooldownTime;
-		if( cooldownNumber >= 0)
-			cooldownImg.fillAmount = cooldownNumber / data.cooldownTime;
+		float remaining = lastCastTime - Time.time + data.cooldownTime;
+		if( remaining >= 0)
+			cooldownImg.fillAmount = remaining / data.cooldownTime;
 		else
 			cooldownImg.fillAmount = 0;
 
@@ -45,7 +45,7 @@ public class BtSkill : MonoBehaviour {
 
 	bool CanRunSkill()
 	{
-		return cooldown + data.cooldownTime <= Time.time && !isDisable;
+		return lastCastTime + data.cooldownTime <= Time.time && !isDisable;
 	}
 
 	public void OnAttack()
@@ -61,7 +61,7 @@ public class BtSkill : MonoBehaviour {
 				// The cooldown starts only if the controller reports that the skill actually
 				// fired.
 				if(GameManager.instance.player.GetComponent<PLayerController>().OnSkill1Click(data.manaCost))
-					cooldown = Time.time;
+					lastCastTime = Time.time;
 
 				break;
 			case SkillData.SKILL_TYPE.KNIGHT_SKILL2:
@@ -69,7 +69,7 @@ public class BtSkill : MonoBehaviour {
 			case SkillData.SKILL_TYPE.MAGICIAN_SKILL2:
 			case SkillData.SKILL_TYPE.ASSASSIN_SKILL2:
 				if(GameManager.instance.player.GetComponent<PLayerController>().OnSkill2Click(data.manaCost))
-					cooldown = Time.time;
+					lastCastTime = Time.time;
                                         
 				break;
 			}

@@ -21,7 +21,7 @@ public class BtSkillMenu : MonoBehaviour {
 	public void Init(SkillData pData)
 	{
 		data = pData;
-		level.text = CustomLocalization.Get("level") + ": " + data.rate  + "/" + 30;
+		level.text = CustomLocalization.Get("level") + ": " + data.rate  + "/" + SkillData.MAX_UPGRADE;
 		icon.spriteName = data.icon;
 		name.text = data.name;
 		description.text = data.description;
@@ -41,7 +41,7 @@ public class BtSkillMenu : MonoBehaviour {
 
 		// Hidden at max level or when the currently selected hero is locked, even if the hero
 		// requirement is met.
-		if(data.rate == 30 || !PlayerData.IsUnlock(PlayerData.GetSelectedType()))
+		if(data.rate == SkillData.MAX_UPGRADE || !PlayerData.IsUnlock(PlayerData.GetSelectedType()))
 		{
 			btUpgrade.SetActive(false);
 		}
@@ -96,7 +96,7 @@ public class BtSkillMenu : MonoBehaviour {
 				btUpgrade.gameObject.SetActive(true);
 			}
 
-			if(data.rate == 30 || !PlayerData.IsUnlock(PlayerData.GetSelectedType()))
+			if(data.rate == SkillData.MAX_UPGRADE || !PlayerData.IsUnlock(PlayerData.GetSelectedType()))
 			{
 				btUpgrade.SetActive(false);
 			}

@@ -47,15 +47,15 @@ public class ButtonHero : MonoBehaviour {
 			icon.color = Color.black;
 			if(type == PlayerData.PLAYER_TYPE.ARCHER)
 			{
-				description.text = CustomLocalization.Get("character_lock_des").Replace("[NUMBER]", 5.ToString());
+				description.text = CustomLocalization.Get("character_lock_des").Replace("[NUMBER]", PlayerData.ARCHER_UNLOCK.ToString());
 			}
 			else if(type == PlayerData.PLAYER_TYPE.WIZARD)
 			{
-				description.text = CustomLocalization.Get("character_lock_des").Replace("[NUMBER]", 15.ToString());
+				description.text = CustomLocalization.Get("character_lock_des").Replace("[NUMBER]", PlayerData.MAGIC_UNLOCK.ToString());
 			}
 			else if(type == PlayerData.PLAYER_TYPE.ASSASSIN)
 			{
-				description.text = CustomLocalization.Get("character_lock_des").Replace("[NUMBER]", 30.ToString());
+				description.text = CustomLocalization.Get("character_lock_des").Replace("[NUMBER]", PlayerData.ASSASSIN_UNLOCK.ToString());
 			}
 		}
 		else
@@ -105,13 +105,13 @@ public class ButtonHero : MonoBehaviour {
 	/// </summary>
 	public void OnSelect()
 	{
-		PlayerData.PLAYER_TYPE tempType = PlayerData.GetSelectedType();
+		PlayerData.PLAYER_TYPE previousType = PlayerData.GetSelectedType();
 		PlayerData.SetSelectedType(type);
         PlayerProperties.instance.OnChangePlayer(type);
         AudioManager.PlaySound("upgrade1");
-        // This passes tempType, so this card takes on the previously selected hero's data and
+        // This passes previousType, so this card takes on the previously selected hero's data and
         // type.
-        Init(tempType);
+        Init(previousType);
 	}
 
 

@@ -18,13 +18,13 @@ public class ButtonPurchase : MonoBehaviour
 		void Start ()
 		{
 				// The PRICE_TYPE order must match id.
-				string a = id [(int)type];
+				string productId = id [(int)type];
 				if (Application.platform == RuntimePlatform.Android) {
 						// On Android the store ids are lowercased, so "Coin5" becomes "coin5".
-						a = a.Replace ("C", "c");
+						productId = productId.Replace ("C", "c");
 				}
-				string b = IAPManager.instance.listItem [a];
-				Debug.Log("ssss " + b);
-				price.text = b;
+				string priceText = IAPManager.instance.listItem [productId];
+				Debug.Log("ssss " + priceText);
+				price.text = priceText;
 		}
 }

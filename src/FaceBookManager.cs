@@ -199,11 +199,11 @@ public class FaceBookManager : MonoBehaviour {
 
         scores = new List<object>();
 
-        var dict = Util.DeserializeScores(result.Text);
+        var entries = Util.DeserializeScores(result.Text);
 
         // Let's override the local players score on the server if less than real top floor
         // Loop through entries looking for local players score
-        foreach (object obj in dict)
+        foreach (object obj in entries)
         {
             // Entries are expected to be dictionaries with a nested user dictionary holding an id.
             var entry = (Dictionary<string, object>)obj;

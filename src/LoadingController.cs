@@ -9,7 +9,7 @@ public class LoadingController : MonoBehaviour
     /// <summary>
     /// Number of dots shown, cycling 0, 1, 2, 3.
     /// </summary>
-    private int i;
+    private int dotCount;
     private void Start()
     {
         introText.text = CustomLocalization.Get(guide[UnityEngine.Random.Range(0, guide.Length)]);
@@ -19,21 +19,20 @@ public class LoadingController : MonoBehaviour
     }
     private void LoadingDisplay()
     {
-        string temp = CustomLocalization.Get("loading");
-        for (int j = 0; j < i; j++)
+        string text = CustomLocalization.Get("loading");
+        for (int j = 0; j < dotCount; j++)
         {
-            temp += ".";
+            text += ".";
         }
-        loadingText.text = temp;
-        i++;
-        if (i > 3)
+        loadingText.text = text;
+        dotCount++;
+        if (dotCount > 3)
         {
-            i = 0;
+            dotCount = 0;
         }
     }
     IEnumerator LoadLevel(string levelName)
     {
-        AsyncOperation async = Application.LoadLevelAsync(levelName);
-        yield return async;
+        yield return Application.LoadLevelAsync(levelName);
     }
 }

@@ -7,8 +7,7 @@ using UnityEngine;
 public class SkillData {
 
 	/// <summary>
-	/// Upgrade compares rate with this value, while BtSkillMenu hides the button at a literal 30;
-	/// keep the two in step.
+	/// Highest skill level: Upgrade and BtSkillMenu stop at it.
 	/// </summary>
 	public const int MAX_UPGRADE = 30;
 

@@ -13,19 +13,19 @@ public class SpawnerC : MonoBehaviour {
     public Vector3 PositionRandomSize;
     public Vector3 PositionOffset;
 
-    private float timetemp;
+    private float lastSpawnTime;
     private int objcount;
     
 
     void Start()
     {
-        timetemp = Time.time;
+        lastSpawnTime = Time.time;
     }
 
 	// Update is called once per frame
 	void Update () {
 		
-        if(Time.time > timetemp + SpawnRate)
+        if(Time.time > lastSpawnTime + SpawnRate)
         {
             // The count never goes down, so once LimitObject effects have spawned this spawner
             // stops for good.
@@ -38,7 +38,7 @@ public class SpawnerC : MonoBehaviour {
                 objcount++;
             }
 
-            timetemp = Time.time;
+            lastSpawnTime = Time.time;
         }
 	}
 }

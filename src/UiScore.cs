@@ -55,12 +55,12 @@ public class UiScore : MonoBehaviour
             {
                 Dictionary<string, object> scoreItem = (Dictionary<string, object>)item;
                 Dictionary<string, object> userInfo = (Dictionary<string, object>)scoreItem["user"];
-                string drivedId = (string)userInfo["name"];
+                string userName = (string)userInfo["name"];
                 string score = CustomLocalization.Get("floor") + ": " + scoreItem["score"];
                 // Rank numbers start at 1, in the order the scores arrive.
                 count++;
                 GameObject temp = NGUITools.AddChild(listRank.gameObject, rankPrefab);
-                temp.GetComponent<UIRank>().Init(drivedId, score, (string)userInfo["id"], count);
+                temp.GetComponent<UIRank>().Init(userName, score, (string)userInfo["id"], count);
                 listScoresObject.Add(temp);
             }
         }
