@@ -96,15 +96,15 @@ public static class Commands
     /// </summary>
     public static GameObject Find(string name)
     {
-        int k = 1;
-        int h = name.IndexOf('#');
-        if (h > 0)
+        int nth = 1;
+        int hash = name.IndexOf('#');
+        if (hash > 0)
         {
-            k = int.Parse(name.Substring(h + 1));
-            name = name.Substring(0, h);
+            nth = int.Parse(name.Substring(hash + 1));
+            name = name.Substring(0, hash);
         }
         foreach (GameObject go in Host.All)
-            if ((go.name == name || go.name == name + "(Clone)") && --k == 0)
+            if ((go.name == name || go.name == name + "(Clone)") && --nth == 0)
                 return go;
         foreach (GameObject go in Host.All)
             if (go.tag == name)

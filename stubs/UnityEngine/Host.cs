@@ -9,8 +9,8 @@ namespace UnityEngine
     /// A message method found by name: the method and its one parameter's type (null if none).
     internal sealed class Handler
     {
-        public MethodInfo m;
-        public Type p;
+        public MethodInfo method;
+        public Type paramType;
     }
 
     public static partial class Host
@@ -219,7 +219,7 @@ namespace UnityEngine
                 {
                     ParameterInfo[] ps = m.GetParameters();
                     if (m.Name == name && ps.Length <= 1 && !m.IsGenericMethodDefinition)
-                        list.Add(new Handler { m = m, p = ps.Length == 1 ? ps[0].ParameterType : null });
+                        list.Add(new Handler { method = m, paramType = ps.Length == 1 ? ps[0].ParameterType : null });
                 }
             return handlers[(t, name)] = list.ToArray();
         }
@@ -228,7 +228,7 @@ namespace UnityEngine
         {
             Handler[] hs = Handlers(t, name);
             foreach (Handler h in hs)
-                if (arg == null ? h.p == null : h.p != null && h.p.IsInstanceOfType(arg)) return h;
+                if (arg == null ? h.paramType == null : h.paramType != null && h.paramType.IsInstanceOfType(arg)) return h;
             return hs.Length > 0 ? hs[0] : null;
         }
 
@@ -252,12 +252,12 @@ namespace UnityEngine
         {
             try
             {
-                object[] args = h.p == null ? null : new object[] { arg ?? (h.p.IsValueType ? Activator.CreateInstance(h.p) : null) };
-                return h.m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
+                object[] args = h.paramType == null ? null : new object[] { arg ?? (h.paramType.IsValueType ? Activator.CreateInstance(h.paramType) : null) };
+                return h.method.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
             }
             catch (Exception e)
             {
-                Fail(b.GetType(), h.m.Name, e);
+                Fail(b.GetType(), h.method.Name, e);
                 return null;
             }
         }
@@ -282,8 +282,8 @@ namespace UnityEngine
                 c.awake = true;
                 if (mb != null)
                 {
-                    mb.update = Array.Find(Handlers(mb.GetType(), "Update"), h => h.p == null);
-                    mb.lateUpdate = Array.Find(Handlers(mb.GetType(), "LateUpdate"), h => h.p == null);
+                    mb.update = Array.Find(Handlers(mb.GetType(), "Update"), h => h.paramType == null);
+                    mb.lateUpdate = Array.Find(Handlers(mb.GetType(), "LateUpdate"), h => h.paramType == null);
                     live.Add(mb);
                     starts.Add(mb);
                     Call(mb, "Awake", null);

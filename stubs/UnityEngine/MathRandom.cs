@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public static int seed
         {
-            get { if (rng == null) { System.Random unused = Rng; } return current; }
+            get { if (rng == null) _ = Rng; return current; }
             set { current = value; rng = new System.Random(value); }
         }
 

@@ -1,4 +1,4 @@
-// Jobs 17 and 18 (issue 5): each hero's attack and skills on a floor; issue 6 mends 10 and 11.
+// Each hero's attack and skills on a floor, the hero carried to the next floor, and the shadow clone.
 using System;
 using UnityEngine;
 using Xunit;
@@ -70,7 +70,7 @@ public class HeroTests : TestGame
     }
 
     /// <summary>
-    /// Issue 6 mend 10 (the critical). Floor 5 also unlocks the archer, whose copy on the reveal panel
+    /// The critical is carried too. Floor 5 also unlocks the archer, whose copy on the reveal panel
     /// must not take the hero's place.
     /// </summary>
     [Fact]
@@ -94,7 +94,6 @@ public class HeroTests : TestGame
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<BtSkill>().Length);
     }
 
-    /// <summary>Issue 6 mend 11.</summary>
     [Fact]
     public void A_shadow_clone_walks_to_an_enemy_lets_it_go_and_despawns()
     {
@@ -109,7 +108,7 @@ public class HeroTests : TestGame
         Assert.False(clone.gameObject.activeSelf);
     }
 
-    /// <summary>Issue 11: a turned box meets what lies in its real turn, not in the nearest quarter's.</summary>
+    /// <summary>A turned box meets what lies in its real turn.</summary>
     [Fact]
     public void A_slanted_lightning_hurts_the_enemy_in_front_and_not_one_beside_the_strip()
     {

@@ -218,7 +218,7 @@ public class RunTests : TestGame
     }
 
     /// <summary>
-    /// Issue 11: the start ends the game as Unity does, destroying the floor, so the hero saves the
+    /// The start ends the game as Unity does, destroying the floor, so the hero saves the
     /// coins he picked up (given here as the last line is typed).
     /// </summary>
     [Fact]
