@@ -353,15 +353,15 @@ public class PlayerData
     {
         // Random.Range with floats has an inclusive top, so maxDamge + 1 widens the roll; the
         // attack item bonus is already in both bounds (LoadData, IncreaseDamge).
-        return (int)(UnityEngine.Random.Range(minDamge + 0, maxDamge + 1));
+        return (int)UnityEngine.Random.Range(minDamge + 0, maxDamge + 1);
     }
     public int GetMinDamage()
     {
-        return (int)(minDamge);
+        return (int)minDamge;
     }
     public int GetMaxDamage()
     {
-        return (int)(maxDamge);
+        return (int)maxDamge;
     }
     public void LevelUp()
     {
